@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// Shared pop-up dialog. One scene object registers itself as the static instance, and every static

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// 全局数据
+/// </summary>
+public class CommonData
+{
+    public static bool m_haveConnectBefore = false;         //是否已经连接过服务器
+    public static bool m_haveLogin = false;                 //是否已经登录
+    public static string m_loginIP;                         //服务器地址
+    public static int m_loginPort;                          //服务器端口
+    public static string m_ClientID = string.Empty;         //推送的ClientID
+    public static string m_IOSPayString = string.Empty;     //未完成的iOS支付凭证
+    public static int can_OpenCount;                        //幸运抽奖次数
+    public static Dictionary<string, object> m_LoginWebData;    //公告文件
+    public static LGAnnouncementList m_announcementList;    //公告
+
+    public static LGPlayerInfo m_PlayerInfo;                //玩家信息
+    public static LGCharacterList m_CharacterList;          //角色列表
+    public static LGCharacterInfo m_CurrentSelectCharacter; //当前选择的角色
+    public static LGSignInData m_SignInData;                //签到信息
+    public static DateTime m_RecoveryTime;                  //体力回复时间
+    public static LGTaskListData m_TaskList;                //每日任务
+    public static int iGlobalRank;                          //全服排名
+    public static int m_iRanlKey;                           //排行榜是否已经初始化
+    public static LGRankListData rankData;                  //排行榜数据
+    public static LGCarInfo now_car;                        //当前汽车
+    public static FBInfoList m_FBInfoList;                  //关卡列表
+    public static FBInfo m_CurrentSelectFB;                 //当前选择的关卡
+    public static LGUserInfo m_UserSystemInfo;              //玩家系统信息
+    public static LGNewGuideData newGuideKey;               //新手步骤
+}

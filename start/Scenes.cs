@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The objects the game's scenes hold in the Unity project: the host makes them.
+/// </summary>
+public static class Scenes
+{
+    static GameObject s_kept;
+
+    public static void Register()
+    {
+        EngineHost.Scenes["UIScene"] = BuildUIScene;
+    }
+
+    /// <summary>UIScene: the asset bundle manager and the UI root with UIController.</summary>
+    public static void BuildUIScene()
+    {
+        if (s_kept == null)
+        {
+            // kept across scene loads
+            s_kept = new GameObject("GameAssetManager");
+            Object.DontDestroyOnLoad(s_kept);
+            s_kept.AddComponent<GameAssetManager>();
+        }
+        new GameObject("UI Root").AddComponent<UIController>();
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's TweenPosition (NGUI itself is not here).
+using UnityEngine;
+
+/// <summary>
+/// Tweens the object's local position.
+/// </summary>
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	public Vector3 value
+	{
+		get { return transform.localPosition; }
+		set { transform.localPosition = value; }
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		value = from * (1f - factor) + to * factor;
+	}
+
+	/// <summary>
+	/// Moves go from where it is to pos over duration seconds.
+	/// </summary>
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	{
+		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+		comp.from = comp.value;
+		comp.to = pos;
+		comp.FinishIfInstant();
+		return comp;
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for NGUI's UICamera, reduced to the touches the start and the tests give (NGUI itself is not here).
+using UnityEngine;
+
+/// <summary>
+/// Sends an object the messages NGUI's camera sends for a touch on it.
+/// </summary>
+public static class UICamera
+{
+	/// <summary>
+	/// A tap: press, release, click.
+	/// </summary>
+	public static void Click(GameObject go)
+	{
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// A press, a drag by delta, a release. A drag is not a click, so no OnClick follows.
+	/// </summary>
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -30,4 +30,13 @@ public class CommonData
     public static FBInfo m_CurrentSelectFB;                 //当前选择的关卡
     public static LGUserInfo m_UserSystemInfo;              //玩家系统信息
     public static LGNewGuideData newGuideKey;               //新手步骤
+    public static LGMailListData m_MailListData;            //邮件列表
+    public static LGCarListData m_CarList;                  //汽车列表
+    public static bool isUpLockCar = false;                 //汽车是否已开放
+    public static int iActivityOnceKey = 0;                 //兑换活动引导是否已做过
+    public static int iActivityExchangeCount;               //兑换活动已领取的步骤
+    public static float f_TaskAddNum;                       //任务完成数的得分加成
+    public static LGRoleInfoListConfigData m_roleUpInfoDataList;    //角色属性上限配置
+    public static LGShopListData m_ShopBuffItemList;        //商店列表
+    public static UpgradeViewItem now_buyUI;                //打开随机礼包前的界面
 }

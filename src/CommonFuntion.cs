@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using Random = UnityEngine.Random;
 using cn.sharesdk.unity3d;
 
 /// <summary>
@@ -17,6 +19,27 @@ public class CommonFuntion
     public static bool IsConnectNetwork()
     {
         return Application.internetReachability != NetworkReachability.NotReachable;
+    }
+
+    /// <summary>
+    /// 第7天签到的随机奖励：[道具id, 数量]，从签到奖励表中随机取一天
+    /// </summary>
+    public static List<int> SingnRangeNumList()
+    {
+        int day = Random.Range(1, 8);
+        List<int> list = new List<int>();
+        list.Add(int.Parse(LanguageManager.GetInstance().Get(103000 + day)));
+        list.Add(int.Parse(LanguageManager.GetInstance().Get(103010 + day)));
+        return list;
+    }
+
+    /// <summary>
+    /// 绕(x, y, z)轴旋转到angle度，用时time秒
+    /// </summary>
+    public static void ChangeRotation(GameObject go, float x, float y, float z, float angle, bool ignoreTimeScale, float time)
+    {
+        TweenRotation tween = TweenRotation.Begin(go, time, Quaternion.AngleAxis(angle, new Vector3(x, y, z)));
+        tween.ignoreTimeScale = ignoreTimeScale;
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ public class LGCharacterInfo
     public int iTex;                    //当前时装
     public bool isLock;                 //是否未解锁
     public int iEmoney;                 //解锁需要的钻石
+    public int iSilver;                 //升级需要的银币
     public string strName;              //名字
     public string strSkill_name;        //技能名
     public string strSkill_desp;        //技能描述
@@ -37,6 +38,7 @@ public class LGCharacterInfo
         iTex = DictionaryUnity.GetSafeIntValue(data, "tex");
         isLock = DictionaryUnity.GetSafeIntValue(data, "lock") != 0;
         iEmoney = DictionaryUnity.GetSafeIntValue(data, "emoney");
+        iSilver = DictionaryUnity.GetSafeIntValue(data, "silver");
         strName = DictionaryUnity.GetSafeStringValue(data, "name");
         strSkill_name = DictionaryUnity.GetSafeStringValue(data, "skill_name");
         strSkill_desp = DictionaryUnity.GetSafeStringValue(data, "skill_desp");

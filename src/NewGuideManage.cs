@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameConnect;
 using System.Collections.Generic;
 
 public class NewGuideManage : LGSocketMonoBehaviour

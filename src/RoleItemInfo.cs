@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// One character slot: shows it locked or unlocked, as a 2D icon or a rotatable 3D model.

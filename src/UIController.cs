@@ -87,6 +87,29 @@ public class UIController : LGSocketMonoBehaviour
         NGUITools.SetActive(go, true);
         if (!CallEntry(go, "ShowPlay", true))
             CallEntry(go, "Init");
+        // 资源条和主界面一起显示
+        if (go == m_go_MainUI)
+            AppearController(m_go_PlayResources);
+    }
+
+    public void AppearMain()
+    {
+        AppearController(m_go_MainUI);
+    }
+
+    public void DisappearMain()
+    {
+        DisappearController(m_go_MainUI);
+        DisappearController(m_go_PlayResources);
+    }
+
+    /// <summary>
+    /// 返回登录界面
+    /// </summary>
+    public void BackLogin()
+    {
+        DisappearMain();
+        AppearController(m_go_Login);
     }
 
     /// <summary>
@@ -128,5 +151,7 @@ public class UIController : LGSocketMonoBehaviour
     {
         Dictionary<string, object> result = DictionaryUnity.GetSafeDictionaryValue(msg, "result");
         CommonData.m_PlayerInfo = new LGPlayerInfo(DictionaryUnity.GetSafeDictionaryValue(result, "player"));
+        if (m_go_PlayResources.activeSelf)
+            m_go_PlayResources.GetComponent<PlayResourcesManage>().Init();
     }
 }

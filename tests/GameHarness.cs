@@ -67,9 +67,10 @@ public static class GameHarness
         Thread.Sleep(2);
     }
 
+    /// <summary>The active object NAME or PATH/NAME, as the start's commands find it.</summary>
     public static GameObject Active(string name)
     {
-        return EngineHost.SceneObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name);
+        return Program.FindActive(name);
     }
 
     public static void Click(string name)
@@ -95,6 +96,6 @@ public static class GameHarness
     public static bool Prompt(int id)
     {
         return CommonPromptUIManage.instance != null && CommonPromptUIManage.instance.gameObject.activeSelf
-            && Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == Text(id);
+            && Label("CommonPromptUI/LG_Lbl_PromptInfo") == Text(id);
     }
 }

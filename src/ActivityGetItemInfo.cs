@@ -131,7 +131,7 @@ public class ActivityGetItemInfo : LGBaseMonoBehaviour
 			m_lab_GetItemNum.text = "x" + data.listRewards[2].ToString();
 			iGetItemNum = data.listRewards[2];
 		}
-		if(data.listRewards.Count >= 4 && data.listRewards[3] < 10000)
+		if(data.listRewards.Count >= 4 && data.listRewards[3] > 0)
 		{
 			// The sprite tier is picked by amount; for example 30 gives "102".
 			if(data.listRewards[3] < 20)
@@ -150,7 +150,7 @@ public class ActivityGetItemInfo : LGBaseMonoBehaviour
 			m_lab_GetItemNum.text = "x" + data.listRewards[3].ToString();
 			iGetItemNum = data.listRewards[3];
 		}
-		if(data.listRewards.Count >= 5 && data.listRewards[4] > 0)
+		if(data.listRewards.Count >= 6 && data.listRewards[4] > 0)
 		{
 			m_spr_GetItemIcon.spriteName = data.listRewards[4].ToString();
 			m_spr_GetItemIcon.MakePixelPerfect();

@@ -231,7 +231,7 @@ public class CarUIManage : LGSocketMonoBehaviour
         {
             // Short on silver: the shop is set to its money tab before the prompt, so the go-to
             // button opens the right page.
-            if (info_temp.myData.iCost_Silver > CommonData.m_PlayerInfo.iSilver)
+            if (info_temp.myData.iSilver > CommonData.m_PlayerInfo.iSilver)
             {
                 LoadWaitingView.Close();
                 UIController.instance.m_go_Shop.GetComponent<ShopManage>().menu = ShopMenuChange.Money;
@@ -319,7 +319,7 @@ public class CarUIManage : LGSocketMonoBehaviour
                     }
                 }
             }
-            else if (info_temp.myData.iCost_Emoney >= CommonData.m_PlayerInfo.iEmoney)
+            else if (info_temp.myData.iCost_Emoney > CommonData.m_PlayerInfo.iEmoney)
             {
                 UIController.instance.m_go_Shop.GetComponent<ShopManage>().menu = ShopMenuChange.Diamond;
                 CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100042), CommonPromptBtnType.back, CommonPromptBtnType.gotobtn, OnGotoBuyMoneyAction);

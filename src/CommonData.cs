@@ -13,6 +13,7 @@ public class CommonData
     public static string m_ClientID = string.Empty;         //推送的ClientID
     public static string m_IOSPayString = string.Empty;     //未完成的iOS支付凭证
     public static int can_OpenCount;                        //幸运抽奖次数
+    public static List<LGLuckyTaskListData> m_LuckyTaskList = new List<LGLuckyTaskListData>();  //抽奖任务
     public static Dictionary<string, object> m_LoginWebData;    //公告文件
     public static LGAnnouncementList m_announcementList;    //公告
 

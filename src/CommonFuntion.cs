@@ -34,6 +34,14 @@ public class CommonFuntion
     }
 
     /// <summary>
+    /// 时间戳（秒）转为本地时间
+    /// </summary>
+    public static DateTime GetTime(string timeStamp)
+    {
+        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(long.Parse(timeStamp)).ToLocalTime();
+    }
+
+    /// <summary>
     /// 绕(x, y, z)轴旋转到angle度，用时time秒
     /// </summary>
     public static void ChangeRotation(GameObject go, float x, float y, float z, float angle, bool ignoreTimeScale, float time)

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class GameAssetManager : MonoBehaviour
 {
-	public static readonly string PathURL = "jar:file://" + Application.dataPath + "!/assets/";
+	public static readonly string PathURL = Application.dataPath + "!/assets/";
 
 	public static readonly string FileName = "ResourceBundle.assetbundle";
 
@@ -75,6 +75,7 @@ public class GameAssetManager : MonoBehaviour
 			output.Close();
 			input.Close();
 			IsUpdated = true;
+			PlayerPrefs.SetInt(versionName, version);
 		}
 	}
 

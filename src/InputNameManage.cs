@@ -78,8 +78,8 @@ public class InputNameManage : LGSocketMonoBehaviour {
         if (nameData != null) {
             string name = string.Empty;
 
-            List<object> firstArr = nameData.GetSafeListValue("first");
-            List<object> nameArr = nameData.GetSafeListValue("name");
+            List<object> firstArr = DictionaryUnity.GetSafeListValue(nameData, "first");
+            List<object> nameArr = DictionaryUnity.GetSafeListValue(nameData, "name");
 
             // The integer form of Random.Range excludes its maximum, so each index stays inside
             // its list.
@@ -113,12 +113,10 @@ public class InputNameManage : LGSocketMonoBehaviour {
         else {
             CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100035), CommonPromptBtnType.ok);
         }        
-
-        UIController.instance.DisappearController(this.gameObject);
     }
 
     void FinishInputNameHandler(Dictionary<string, object> msg) {
-        var result = msg.GetSafeStringValue("msg");
+        var result = DictionaryUnity.GetSafeStringValue(msg, "msg");
 
         // Success is recognised only when the server's message equals localized text 100024. Any
         // other text is shown to the player as the failure reason.

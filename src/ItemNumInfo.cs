@@ -24,4 +24,17 @@ public class ItemNumInfo : LGBaseMonoBehaviour
         m_spr_Icon.spriteName = id.ToString();
         m_lab_Num.text = "x" + num;
     }
+
+    // 图标为spriteName，只显示数量
+    public void SetInfo(int num, string spriteName)
+    {
+        m_spr_Icon.spriteName = spriteName;
+        m_lab_Num.text = num.ToString();
+    }
+
+    // 图标为道具id，只显示数量
+    public void SetInfo(int id, int num)
+    {
+        SetInfo(num, id.ToString());
+    }
 }

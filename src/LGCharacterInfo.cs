@@ -75,7 +75,7 @@ public class LGCharacterInfo
     }
 
     /// <summary>
-    /// 角色属性回复：等级、类型、解锁状态取回复，其余取旧数据
+    /// 角色属性回复：等级、类型、解锁状态、升级价格取回复，其余取旧数据
     /// </summary>
     public LGCharacterInfo(LGRoleInfoData data, LGCharacterInfo info)
         : this((Dictionary<string, object>)null)
@@ -98,5 +98,6 @@ public class LGCharacterInfo
         iType = data.iType;
         iLv = data.iLv;
         isLock = data.isLock;
+        iSilver = data.iCost;
     }
 }

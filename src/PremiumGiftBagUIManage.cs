@@ -143,7 +143,7 @@ public class PremiumGiftBagUIManage : LGSocketMonoBehaviour
 			// 7, then 8 and 9.
 			for(int j = 4; j <= 8; j += 2)
 			{
-				if(data.listRewards.Count >= j + 1 && data.listRewards[j] > 0)
+				if(data.listRewards.Count >= j + 2 && data.listRewards[j] > 0)
 				{
 					list_GetItems[i].Init(data.listRewards[j], data.listRewards[j + 1]);
 					i ++;

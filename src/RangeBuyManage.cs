@@ -151,6 +151,7 @@ public class RangeBuyManage : LGSocketMonoBehaviour
 		Debug.Log ("rangebuy!!");
 		// Reset before each display so a previous offer cannot carry over into this one.
 		action = null;
+		foreach (GameObject go in new GameObject[] { m_go_PremiumGiftBagUI, m_go_CarLockUI, m_go_RoleLockUI, m_go_RoleUpGradeUI, m_go_BuyMoneyUI, m_go_BuyDiamondUI }) NGUITools.SetActive(go, false);
 		isRangeBuy = true;
 		isShowPremiumGiftBag = false;
 		isShowCarLock = false;

@@ -1099,6 +1099,10 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 			foreach (FashionInfo info in m_list_fashion) {
 				if (info.id == now_info.id) {
 					CommonData.m_CurrentSelectCharacter.iTex = info.id;
+					// The role list's own entry of this type takes it too, as swiping shows from the list.
+					foreach (LGCharacterInfo characrte in CommonData.m_CharacterList.listCharacter)
+						if (characrte.iType == CommonData.m_CurrentSelectCharacter.iType)
+							characrte.iTex = info.id;
 					info.Init (CommonData.m_CurrentSelectCharacter);
 					ChangeFashionFun (info);
 				} else {

@@ -456,8 +456,8 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
             PlayerPrefs.SetInt("now_role_type", CommonData.m_CurrentSelectCharacter.iType);                       
             int i = 0;
             // Replaces every list entry of the same type so the role list matches the refreshed
-            // data.
-            foreach (var item in CommonData.m_CharacterList.listCharacter)
+            // data. It walks a copy, as .NET refuses to change a list inside its own foreach.
+            foreach (var item in CommonData.m_CharacterList.listCharacter.ToArray())
             {
                 if (item.iType == mydata.iType)
                 {

@@ -644,6 +644,7 @@ public class ShopManage : LGSocketMonoBehaviour
             else
             {
                 menu = ShopMenuChange.Diamond;
+                isResetPosition = true;
                 CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100042), CommonPromptBtnType.back, CommonPromptBtnType.gotobtn, OnGotoBuyMoneyAction);
             }
         }

@@ -87,6 +87,9 @@ public class UIController : LGSocketMonoBehaviour
         NGUITools.SetActive(go, true);
         if (!CallEntry(go, "ShowPlay", true))
             CallEntry(go, "Init");
+        // 幸运抽奖的ShowPlay只播动画，次数和碎片由Init取
+        if (go == m_go_LuckyDrawUI)
+            go.GetComponent<LuckyDrawManage>().Init();
         // 资源条和主界面一起显示
         if (go == m_go_MainUI)
             AppearController(m_go_PlayResources);

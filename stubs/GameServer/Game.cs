@@ -12,7 +12,7 @@ namespace GameServer
     /// Reward lists hold six numbers: [0] exp (id 100), [1] silver (id 201), [2] diamonds (id 301),
     /// [3] energy (id 101), [4] an item id, [5] that item's count.
     /// </summary>
-    public class Game
+    public partial class Game
     {
         /// <summary>The client's language text 100024, the success text.</summary>
         public const string SuccessText = "Success";
@@ -54,6 +54,8 @@ namespace GameServer
             new TaskDef { Id = 1, Type = 1, Aim = 3, Title = "Finish 3 runs", Rewards = new[] { 0, 500, 0, 0, 0, 0 } },
             new TaskDef { Id = 2, Type = 2, Aim = 500, Title = "Collect 500 coins in one run", Rewards = new[] { 0, 1000, 0, 0, 0, 0 } },
             new TaskDef { Id = 3, Type = 3, Aim = 2000, Title = "Run 2000 m in one run", Rewards = new[] { 0, 0, 5, 0, 0, 0 } },
+            new TaskDef { Id = 4, Type = 4, Aim = 1, Title = "Buy or upgrade something in the shop", Rewards = new[] { 0, 300, 0, 0, 0, 0 } },
+            new TaskDef { Id = 5, Type = 1, Aim = 5, Title = "Finish 5 runs", Rewards = new[] { 0, 0, 3, 0, 0, 0 } },
         };
 
         public class AchieveDef { public int Id; public string Name; public int Aim; public int[] Rewards; }
@@ -62,6 +64,7 @@ namespace GameServer
         {
             new AchieveDef { Id = 1, Name = "First run", Aim = 1, Rewards = new[] { 0, 0, 10, 0, 0, 0 } },
             new AchieveDef { Id = 2, Name = "High scorer", Aim = 10000, Rewards = new[] { 0, 2000, 0, 0, 0, 0 } },
+            new AchieveDef { Id = 3, Name = "First purchase", Aim = 1, Rewards = new[] { 0, 0, 10, 0, 0, 0 } },
         };
 
         public class ExchangeStep { public int Step; public int Num; public int[] Rewards; }
@@ -70,9 +73,11 @@ namespace GameServer
 
         public static readonly ExchangeStep[] ExchangeSteps =
         {
-            new ExchangeStep { Step = 1, Num = 20, Rewards = new[] { 0, 0, 0, 5, 0, 0 } },
-            new ExchangeStep { Step = 2, Num = 50, Rewards = new[] { 0, 0, 0, 10, 0, 0 } },
-            new ExchangeStep { Step = 3, Num = 100, Rewards = new[] { 0, 0, 0, 20, 0, 0 } },
+            new ExchangeStep { Step = 1, Num = 10, Rewards = new[] { 0, 0, 0, 5, 0, 0 } },
+            new ExchangeStep { Step = 2, Num = 20, Rewards = new[] { 0, 20000, 0, 0, 0, 0 } },
+            new ExchangeStep { Step = 3, Num = 40, Rewards = new[] { 0, 0, 20, 0, 0, 0 } },
+            new ExchangeStep { Step = 4, Num = 70, Rewards = new[] { 0, 0, 0, 0, 401, 3 } },
+            new ExchangeStep { Step = 5, Num = 100, Rewards = new[] { 0, 50000, 0, 0, 0, 0 } },
         };
 
         public static readonly int[] Stages = { 1, 2, 3 };
@@ -80,7 +85,7 @@ namespace GameServer
         private readonly object m_lock = new object();
         private readonly Dictionary<string, Player> m_byDevId = new Dictionary<string, Player>();
         private int m_nextPlayerId = StartPlayerId;
-        private int m_nextRoleId = 1;
+        private int m_nextRoleId = 1001;   // apart from the role types, which getInfo also takes
 
         /// <summary>The time the server goes by (tests may replace it).</summary>
         public Func<DateTime> Now = delegate() { return DateTime.Now; };
@@ -102,8 +107,9 @@ namespace GameServer
             {
                 if (route == "connector.entryHandler.entry")
                     return Entry(session, body);
-                if (route == "user.userHandler.getLotteryInfo")
-                    return GetLotteryInfo(body);
+                JsonObject lottery = LotteryRoute(route, body);
+                if (lottery != null)
+                    return lottery;
                 if (session.Player == null)
                     return Refuse(500, "Not logged in: enter the game first.");
                 Player p = session.Player;
@@ -119,6 +125,29 @@ namespace GameServer
                     case "task.taskHandler.getDayList": return Ok(TaskJson(p));
                     case "achieve.achieveHandler.getList": return Ok(AchieveJson(p));
                     case "entity.exchangeHandler.getInfo": return Ok(ExchangeJson(p));
+                    case "task.taskHandler.reward": return TaskReward(p, body);
+                    case "achieve.achieveHandler.reward": return AchieveReward(p, body);
+                    case "entity.exchangeHandler.reward": return ExchangeReward(p);
+                    case "user.tutorialHandler.recordActivity": return RecordActivity(p);
+                    case "shop.shopHandler.getList": return Ok(ShopJson(p));
+                    case "shop.shopHandler.buy": return CountPurchase(p, ShopBuy(p, body));
+                    case "user.playerHandler.rechargeGift": return Ok(RechargeGiftJson());
+                    case "mail.mailHandler.get": return GetMail(p, body);
+                    case "mail.mailHandler.reward": return MailReward(p, body);
+                    case "rank.rankHandler.getList": return Ok(RankJson(p));
+                    case "rank.rankHandler.setName": return SetRankName(p, body);
+                    case "rank.rankHandler.reward": return RankReward(p);
+                    case "entity.roleHandler.getInfo": return RoleInfo(p, body);
+                    case "entity.roleHandler.upgrade": return RoleUpgrade(p, body);
+                    case "entity.roleHandler.unlock": return RoleUnlock(p, body);
+                    case "entity.clothesHandler.getInfo": return OutfitList(p, body);
+                    case "entity.clothesHandler.select": return OutfitSelect(p, body);
+                    case "entity.clothesHandler.unlock": return OutfitUnlock(p, body);
+                    case "entity.vehicleHandler.getList": return VehicleList(p);
+                    case "entity.vehicleHandler.upgrade": return VehicleUpgrade(p, body);
+                    case "entity.vehicleHandler.unlock": return VehicleUnlock(p, body);
+                    case "entity.vehicleHandler.select": return VehicleSelect(p, body);
+                    case "user.tutorialHandler.recordVehicle": return RecordVehicle(p);
                     case "user.playerHandler.payIOS": return Refuse(500, "Payment is not available: nothing was charged.");
                 }
                 return Refuse(500, "Unknown route: " + route);
@@ -209,7 +238,7 @@ namespace GameServer
                 ["action"] = p.Action >= MaxAction ? 0 : Timestamp(p.ActionNext),
                 ["task"] = TaskJson(p),
                 ["rank"] = RankJson(p),
-                ["vehicle"] = new JsonObject(),
+                ["vehicle"] = VehicleInUseJson(p),
                 ["copy"] = StagesJson(),
                 ["user"] = new JsonObject { ["id"] = p.Id, ["dev_id"] = p.DevId },
             };
@@ -263,19 +292,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>user.userHandler.getLotteryInfo {uid}: the lucky draw is open to a known player.</summary>
-        private JsonObject GetLotteryInfo(JsonObject body)
-        {
-            int uid = GetInt(body, "uid", 0);
-            bool known = false;
-            foreach (Player p in m_byDevId.Values)
-            {
-                if (p.Id == uid)
-                    known = true;
-            }
-            return Ok(new JsonObject { ["enable"] = known ? 1 : 0 });
-        }
-
         /// <summary>user.tutorialHandler.finish: the tutorial moves one step on.</summary>
         private JsonObject FinishTutorial(Player p)
         {
@@ -305,7 +321,7 @@ namespace GameServer
 
         private void UnlockRole(Player p, int type)
         {
-            p.Roles[type] = new OwnedRole { Id = m_nextRoleId++, Lv = 1, Tex = type * 100 + 1 };
+            p.Roles[type] = new OwnedRole { Id = m_nextRoleId++, Lv = 1, Tex = type * 100 };
         }
 
         public static RoleType FindRoleType(int type)
@@ -355,9 +371,10 @@ namespace GameServer
                 ["id"] = unlocked ? owned.Id : 0,
                 ["type"] = def.Type,
                 ["lv"] = unlocked ? owned.Lv : 1,
-                ["tex"] = unlocked ? owned.Tex : def.Type * 100 + 1,
+                ["tex"] = unlocked ? owned.Tex : def.Type * 100,
                 ["lock"] = unlocked ? 0 : 1,
                 ["emoney"] = def.UnlockEmoney,
+                ["silver"] = RoleCost(unlocked ? owned.Lv : 1),
                 ["name"] = def.Name,
                 ["skill_name"] = def.SkillName,
                 ["skill_desp"] = def.SkillDesp,
@@ -405,13 +422,15 @@ namespace GameServer
             return false;
         }
 
-        /// <summary>The day's tasks: progress since the day began, and how many were claimed.</summary>
+        /// <summary>The day's tasks not yet claimed: progress since the day began, and how many were claimed.</summary>
         public JsonObject TaskJson(Player p)
         {
             ResetDay(p);
             JsonArray list = new JsonArray();
             foreach (TaskDef def in DayTasks)
             {
+                if (p.TasksClaimed.Contains(def.Id))
+                    continue;
                 int now;
                 p.TaskProgress.TryGetValue(def.Id, out now);
                 list.Add(new JsonObject
@@ -445,7 +464,7 @@ namespace GameServer
             {
                 if (p.AchievesClaimed.Contains(def.Id))
                     continue;
-                int now = def.Id == 1 ? p.Runs : p.Score;
+                int now = AchieveNow(p, def);
                 list.Add(new JsonObject
                 {
                     ["id"] = def.Id,
@@ -502,7 +521,8 @@ namespace GameServer
                 for (int i = 0; i < named.Count; i++)
                 {
                     JsonObject row = new JsonObject { ["rank"] = i + 1, ["score"] = named[i].Score, ["name"] = named[i].RankName };
-                    list.Add(row);
+                    if (i < RankTopRows)
+                        list.Add(row);
                     if (named[i] == p)
                     {
                         rank["mine"] = new JsonObject

@@ -9,6 +9,8 @@ namespace GameServer
         public int Id;
         public int Lv;
         public int Tex;     // outfit worn
+        public List<int> Outfits = new List<int>();    // outfits unlocked besides the first
+        public int Pieces;  // collected pieces of this role, spent on outfits
     }
 
     public class Mail
@@ -35,11 +37,15 @@ namespace GameServer
         public DateTime ActionNext;
         public int Score;           // best score
         public int Runs;            // runs finished
+        public int Purchases;       // shop purchases and upgrades made
         public int Gift;            // 1: first-charge gift taken
 
         public Dictionary<int, OwnedRole> Roles = new Dictionary<int, OwnedRole>();   // by type
         public int DefaultRole;     // 0: none yet
+        public Dictionary<int, OwnedVehicle> Vehicles = new Dictionary<int, OwnedVehicle>();   // by type
+        public int Vehicle;         // vehicle type in use, 0: none
         public Dictionary<int, int> Items = new Dictionary<int, int>();
+        public Dictionary<int, int> PropLv = new Dictionary<int, int>();  // shop prop id -> level, 1 until upgraded
 
         public int TutorialStep;
         public int TutorialActivity;
@@ -59,8 +65,16 @@ namespace GameServer
         public string RankName;     // leaderboard name, null until set
         public int RankFloor = 1;
         public int RankPoint;
+        public int RankRewardsClaimed;  // rank-reward tiers already claimed, from the lowest
 
         public List<Mail> Mails = new List<Mail>();
+
+        public DateTime LotteryDate;    // the day the draws below count for
+        public int LotteryUsed;         // draws spent that day
+        public int LotteryBonus;        // draws won by lottery tasks that day
+        public bool ShareClaimed;       // the share task claimed that day
+        public List<int>[] Chips = { new List<int>(), new List<int>(), new List<int>(), new List<int>(), new List<int>(), new List<int>(), new List<int>() };   // puzzle pieces 1..9 of puzzles 1..7
+        public HashSet<string> GiftCodesUsed = new HashSet<string>();
 
         /// <summary>A new player: no role yet, full energy, a welcome mail with a reward.</summary>
         public Player(int id, string devId, DateTime now)

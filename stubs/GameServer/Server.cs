@@ -21,6 +21,14 @@ namespace GameServer
         public const string HostPath = "/host";
         public const string OpenLogPath = "/Partner/2T1Y/OpenLog.ashx";
         public const string PackagePath = "/2t1y/LTYY.apk";
+        public const string AssetBundlePath = "/2t1y/ResourceBundle.zip";
+
+        /// <summary>The client version the announcement file names; a newer one than the client's makes it download the package.</summary>
+        public string Version = "1.0.1";
+        /// <summary>The asset bundle version the announcement file names (0: none named).</summary>
+        public int AssetBundleVer = 1;
+        /// <summary>The packed asset bundle served at AssetBundlePath, made at start.</summary>
+        public readonly byte[] AssetBundleLzma = AssetBundleFile.Pack(AssetBundleFile.Content);
 
         private readonly int m_httpPort;
         private readonly int m_socketPort;
@@ -147,12 +155,19 @@ namespace GameServer
             int status = 200;
             string contentType = "application/json; charset=utf-8";
             string body;
+            byte[] content = null;
             if (path == PlatformConfigPath)
                 body = PlatformConfig().ToJsonString();
             else if (path == AnnouncementPath)
                 body = Announcement().ToJsonString();
             else if (path == HostPath)
                 body = Host().ToJsonString();
+            else if (path == PackagePath || path == AssetBundlePath)
+            {
+                contentType = "application/octet-stream";
+                body = null;
+                content = path == PackagePath ? Encoding.ASCII.GetBytes("stand-in package") : AssetBundleLzma;
+            }
             else if (path == OpenLogPath)
             {
                 contentType = "text/plain; charset=utf-8";
@@ -165,7 +180,8 @@ namespace GameServer
                 body = "not found";
             }
 
-            byte[] content = Encoding.UTF8.GetBytes(body);
+            if (content == null)
+                content = Encoding.UTF8.GetBytes(body);
             string head = "HTTP/1.0 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n"
                 + "Content-Type: " + contentType + "\r\n"
                 + "Content-Length: " + content.Length + "\r\n"
@@ -191,13 +207,13 @@ namespace GameServer
             };
         }
 
-        /// <summary>The announcement file: where the host reply is, the version, the QQ group, the announcements.</summary>
+        /// <summary>The announcement file: where the host reply is, the version, the QQ group, the announcements, the asset bundle.</summary>
         public JsonObject Announcement()
         {
-            return new JsonObject
+            JsonObject file = new JsonObject
             {
                 ["hosturl"] = BaseUrl + HostPath,
-                ["version"] = "1.0.1",
+                ["version"] = Version,
                 ["package"] = BaseUrl + PackagePath,
                 ["qq"] = "123456789",
                 ["announcements"] = new JsonArray
@@ -207,6 +223,12 @@ namespace GameServer
                     new JsonObject { ["title"] = "Collect event", ["content"] = "Collect items in your runs and exchange them for rewards in the activity." },
                 },
             };
+            if (AssetBundleVer > 0)
+            {
+                file["AssetBundleVer"] = AssetBundleVer;
+                file["AssetBundleUrl"] = BaseUrl + AssetBundlePath;
+            }
+            return file;
         }
 
         public JsonObject Host()

@@ -20,9 +20,10 @@ namespace SevenZip.Compression.LZMA
             m_properties = (byte[])properties.Clone();
         }
 
+        // As the SDK's decoder, it reads until outSize bytes are out: inSize is no bound (callers pass the whole file's length).
         public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress)
         {
-            using (SharpCompress.Compressors.LZMA.LzmaStream lzma = new SharpCompress.Compressors.LZMA.LzmaStream(m_properties, inStream, inSize, outSize))
+            using (SharpCompress.Compressors.LZMA.LzmaStream lzma = new SharpCompress.Compressors.LZMA.LzmaStream(m_properties, inStream, -1, outSize))
                 lzma.CopyTo(outStream);
         }
     }

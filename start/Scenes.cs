@@ -10,6 +10,7 @@ public static class Scenes
     public static void Register()
     {
         EngineHost.Scenes["UIScene"] = BuildUIScene;
+        EngineHost.Scenes["RunScene"] = BuildRunScene;
     }
 
     /// <summary>UIScene: the asset bundle manager and the UI root with UIController.</summary>
@@ -23,5 +24,10 @@ public static class Scenes
             s_kept.AddComponent<GameAssetManager>();
         }
         new GameObject("UI Root").AddComponent<UIController>();
+    }
+
+    /// <summary>RunScene: the run.</summary>
+    public static void BuildRunScene()
+    {
     }
 }

@@ -36,10 +36,9 @@ public class UIController : LGSocketMonoBehaviour
     {
         instance = this;
 
-        // 公共界面先创建，登录界面一开始就要用
-        AddScreen("LoadWaitingView");
-        AddScreen("CommonPromptUI");
-        AddScreen("LoadBar");
+        // 顶层界面（等待、进度条、提示框）跨场景保留，只创建一次，登录界面一开始就要用
+        if (CommonPromptUIManage.instance == null)
+            Instantiate(Resources.Load("UI/TopView"));
 
         m_go_AnnouncementUI = AddScreen("AnnouncementUI");
         m_go_SettingUI = AddScreen("SettingUI");

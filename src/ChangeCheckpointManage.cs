@@ -172,6 +172,8 @@ public class ChangeCheckpointManage : LGSocketMonoBehaviour {
 			{
 				checkpoint.ShowItemState(ItemState.Change);
 				info_now = info;
+				// The start request sends m_CurrentSelectFB (fbInfoList[0] after login, which also marks the current stage).
+				CommonData.m_CurrentSelectFB.iId = info.iId;
 			}
 			else if(checkpoint.myState == ItemState.Change)
 			{

@@ -38,7 +38,24 @@ public class CommonFuntion
     /// </summary>
     public static DateTime GetTime(string timeStamp)
     {
-        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(long.Parse(timeStamp)).ToLocalTime();
+        return MathHalper.ConverTimestampToTime(int.Parse(timeStamp));
+    }
+
+    /// <summary>
+    /// 本地时间转为时间戳（秒）
+    /// </summary>
+    public static int ConvertDateTimeInt(DateTime time)
+    {
+        return (int)(time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+    }
+
+    /// <summary>
+    /// MD5加密，32位小写十六进制
+    /// </summary>
+    public static string Encrypt(string str)
+    {
+        byte[] hash = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(str));
+        return BitConverter.ToString(hash).Replace("-", "").ToLower();
     }
 
     /// <summary>

@@ -156,6 +156,7 @@ public class HpManage : LGBaseMonoBehaviour
             else
             {
                 NGUITools.SetActive(list_hplist[i].gameObject, true);
+                list_hplist[i].fillAmount = 1;
                 NGUITools.SetActive(list_hpbglist[i].gameObject, true);
             }
             i++;
@@ -183,6 +184,7 @@ public class HpManage : LGBaseMonoBehaviour
             else
             {
                 NGUITools.SetActive(list_hplist[i].gameObject, true);
+                list_hplist[i].fillAmount = 1;
             }
 
             // Backgrounds follow hpbgNum on their own, so backing can stay visible for segments
@@ -232,6 +234,7 @@ public class HpManage : LGBaseMonoBehaviour
             else
             {
                 NGUITools.SetActive(list_hplist[i].gameObject, true);
+                list_hplist[i].fillAmount = 1;
             }
             i++;
         }

@@ -431,6 +431,7 @@ public class ItemSingleScript:LGBaseMonoBehaviour
 			AudioController.instance.PlayGetCoin();
 		}else if(itemType == ItemType.Star){
 			HitStar();
+			HideObj();
 			AudioController.instance.PlayGetScoreItem();
 
 		}else if(itemType == ItemType.LightBox ||itemType == ItemType.DeadTrees ||itemType == ItemType.barrier20||itemType==ItemType.Barricade){ 
@@ -681,7 +682,7 @@ public class ItemSingleScript:LGBaseMonoBehaviour
 	void HitObstaclesItem(){
         if (itemType == ItemType.YinfuBlue || itemType == ItemType.YinfuPink || itemType == ItemType.YinfuViolet
             || itemType == ItemType.YinfuYellow || itemType == ItemType.Cactus || itemType == ItemType.Clown
-            || itemType == ItemType.Elfin || itemType == ItemType.LittleBird)
+            || itemType == ItemType.Elfin || itemType == ItemType.LittleBird || itemType == ItemType.Note)
         {
             //饼干 -> 分值
             if (!PlayerController.m_instance.isMultiply){

@@ -50,4 +50,10 @@ public class LoadBarManage : LGBaseMonoBehaviour
     {
         NGUITools.SetActive(gameObject, false);
     }
+
+    // 场景加载完成后关闭进度条
+    void OnLevelWasLoaded(int level)
+    {
+        Hide();
+    }
 }

@@ -451,7 +451,7 @@ public class PlayerAnimationManager : MonoBehaviour {
 		if( PlayerController.instance.characterState == CharacterState.Normal)
 		{
 			animation.Play(downloop.animation.name);
-			if(animation[slide.animation.name].normalizedTime > 0.9f)
+			if(animation[downloop.animation.name].normalizedTime > 0.9f)
 			{
 				controller.isSlide = false;
 				
@@ -490,19 +490,19 @@ public class PlayerAnimationManager : MonoBehaviour {
 		animationState = Relax1;
 	}
 	public void Relax2(){
-		animation.Play(relax1.animation.name);
+		animation.Play(relax2.animation.name);
 		animationState = Relax2;
 	}
 	public void Relax3(){
-		animation.Play(relax1.animation.name);
+		animation.Play(relax3.animation.name);
 		animationState = Relax3;
 	}
 	public void Relax4(){
-		animation.Play(relax1.animation.name);
+		animation.Play(relax4.animation.name);
 		animationState = Relax4;
 	}
 	public void Relax5(){
-		animation.Play(relax1.animation.name);
+		animation.Play(relax5.animation.name);
 		animationState = Relax5;
 	}
 

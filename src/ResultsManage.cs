@@ -280,7 +280,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 			}
 			else
 			{
-				CommonData.m_RecoveryTime=MathHalper.ConverTimestampToTime(DictionaryUnity.GetSafeIntValue(result,"action"));
+				CommonData.m_RecoveryTime=MathHalper.ConverTimestampToTime(DictionaryUnity.GetSafeIntValue(result,"action_next"));
 			}
 			if(CommonData.m_startGameBuffItemList!=null)
 			{
@@ -353,6 +353,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 			iScore=0;
 			iCoinNum=0;
 			iExp=CommonData.m_PlayerInfo.iExp;
+			iExpPlayMaxNum=iExp;
 			m_lab_GetScore.text="0";
 			m_lab_GetMoney.text="0";
 			m_lab_Lv.text=CommonData.m_PlayerInfo.iLv.ToString();

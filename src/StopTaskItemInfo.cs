@@ -264,7 +264,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                         {
                             case BuffItemType.StartSprint:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }
@@ -273,7 +273,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                             case BuffItemType.EndSprint:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }
@@ -282,7 +282,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                             case BuffItemType.AddHP:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }
@@ -546,7 +546,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                         {
                             case BuffItemType.StartSprint:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }
@@ -556,7 +556,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                             case BuffItemType.EndSprint:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }
@@ -566,7 +566,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                             case BuffItemType.AddHP:
                                 {
-                                    if ((int)item == data.iType)
+                                    if ((int)item == data.iObj)
                                     {
                                         m_lab_NowNumLabel.text = (data.iNow + 1).ToString();
                                     }

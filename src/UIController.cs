@@ -65,6 +65,20 @@ public class UIController : LGSocketMonoBehaviour
         m_go_Login = AddScreen("Login");
     }
 
+    void Start()
+    {
+        // 从跑酷回来：已登录时不再显示登录界面，打开CommonData.m_UIKey指定的界面（1主界面，3角色界面）
+        if (CommonData.m_haveLogin)
+        {
+            NGUITools.SetActive(m_go_Login, false);
+            AppearMain();
+            if (CommonData.m_UIKey == 3)
+                AppearController(m_go_RoleUI);
+            if (CommonFuntion.IsConnectNetwork())
+                UpDataResousce();
+        }
+    }
+
     // 从UI/下的界面文件创建界面，没有的界面为null
     private GameObject AddScreen(string name)
     {
@@ -92,6 +106,9 @@ public class UIController : LGSocketMonoBehaviour
         // 资源条和主界面一起显示
         if (go == m_go_MainUI)
             AppearController(m_go_PlayResources);
+        // 开始游戏的回复成功后才有本局的角色属性
+        if (go == m_go_ChangeItemUI)
+            CommonData.m_CurrentRunningRole = null;
     }
 
     public void AppearMain()
@@ -155,5 +172,43 @@ public class UIController : LGSocketMonoBehaviour
         CommonData.m_PlayerInfo = new LGPlayerInfo(DictionaryUnity.GetSafeDictionaryValue(result, "player"));
         if (m_go_PlayResources.activeSelf)
             m_go_PlayResources.GetComponent<PlayResourcesManage>().Init();
+        // 选择道具界面打开着时重新加载道具（买道具后数量变化）
+        if (m_go_ChangeItemUI.activeSelf)
+            m_go_ChangeItemUI.GetComponent<ChangeItemUIManage>().InitData();
+    }
+
+    /// <summary>
+    /// 更新玩家数据，并刷新打开着的主界面
+    /// </summary>
+    public void UpDataResousceAndMain()
+    {
+        UpDataResousce();
+        if (m_go_MainUI.activeSelf)
+            m_go_MainUI.GetComponent<MainUIManager>().Init();
+    }
+
+    /// <summary>
+    /// 从服务器获取商店列表
+    /// </summary>
+    public void GetShopItemData()
+    {
+        SendMessage("shop.shopHandler.getList", null, OnGetShopItemData);
+    }
+
+    void OnGetShopItemData(Dictionary<string, object> msg)
+    {
+        CommonData.m_ShopBuffItemList = new LGShopListData(msg);
+    }
+
+    void Update()
+    {
+        // 选择道具界面在开始游戏成功后关闭：显示进度条，进入跑酷场景
+        if (m_go_ChangeItemUI != null && !m_go_ChangeItemUI.activeSelf && CommonData.m_CurrentRunningRole != null
+            && m_go_ChangeItemUI.GetComponent<ChangeItemUIManage>().b_playGame)
+        {
+            LoadBarManage.instance.Show();
+            LoadBarManage.instance.ShowBar();
+            Application.LoadLevel("RunScene");
+        }
     }
 }

@@ -97,11 +97,40 @@ public static class Program
                 if ((go = FindActive(parts[1])) != null)
                     UICamera.Drag(go, new Vector2(float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture)));
                 break;
+            case "touch":
+                Touch(parts[1]);
+                break;
             default:
                 Console.WriteLine("unknown command " + parts[0]);
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// In a run, an item of that ItemType meets the player: it is made a little ahead (inside the
+    /// player's ranges, as an item on the road comes into them), and a frame later moved onto the
+    /// player, so the trigger box test delivers OnTriggerEnter.
+    /// </summary>
+    public static void Touch(string itemType)
+    {
+        ItemType type;
+        if (PlayerController.instance == null || ItemCreateController.instance == null || !Enum.TryParse(itemType, out type))
+        {
+            Console.WriteLine("no item " + itemType + " in a run");
+            return;
+        }
+        Transform player = PlayerController.instance.transform;
+        CreateItemData data = new CreateItemData();
+        data.m_ItemType = type;
+        data.m_position = player.position + new Vector3(0, 0, 3);
+        data.m_rotation = Quaternion.identity;
+        ItemCreateController.instance.AddItem(data);
+        ItemSingleScript item = EngineHost.SceneObjects.Select(go => go.GetComponent<ItemSingleScript>()).LastOrDefault(i => i != null && i.gameObject.activeInHierarchy && i.transform.position == data.m_position);
+        if (item == null)
+            return;
+        EngineHost.Step(FrameTime);
+        item.transform.position = player.position;
     }
 
     /// <summary>The active object NAME or PATH/NAME; the newest when several match.</summary>

@@ -1,3 +1,4 @@
+using PathologicalGames;
 using UnityEngine;
 
 /// <summary>
@@ -26,8 +27,21 @@ public static class Scenes
         new GameObject("UI Root").AddComponent<UIController>();
     }
 
-    /// <summary>RunScene: the run.</summary>
+    /// <summary>RunScene: the item pools, the player, the camera, the run's controllers, the HUD and the skill bars.</summary>
     public static void BuildRunScene()
     {
+        new GameObject("Items").AddComponent<SpawnPool>();
+        new GameObject("SpecialItems").AddComponent<SpawnPool>();
+        Object.Instantiate(Resources.Load("Prefabs/RunScene/Player"));
+        GameObject camera = new GameObject("Main Camera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraFollowScript>();
+        GameObject run = new GameObject("GameManager");
+        run.AddComponent<GameManager>();
+        run.AddComponent<InfiniteRoadSystem>();
+        run.AddComponent<ItemCreateController>();
+        run.AddComponent<SpecialCharacterController>();
+        Object.Instantiate(Resources.Load("RunScene/PlayGameUI"));
+        Object.Instantiate(Resources.Load("RunScene/SkillBars"));
     }
 }

@@ -53,8 +53,8 @@ namespace GameServer
         {
             new TaskDef { Id = 1, Type = 1, Aim = 3, Title = "Finish 3 runs", Rewards = new[] { 0, 500, 0, 0, 0, 0 } },
             new TaskDef { Id = 2, Type = 2, Aim = 500, Title = "Collect 500 coins in one run", Rewards = new[] { 0, 1000, 0, 0, 0, 0 } },
-            new TaskDef { Id = 3, Type = 3, Aim = 2000, Title = "Run 2000 m in one run", Rewards = new[] { 0, 0, 5, 0, 0, 0 } },
-            new TaskDef { Id = 4, Type = 4, Aim = 1, Title = "Buy or upgrade something in the shop", Rewards = new[] { 0, 300, 0, 0, 0, 0 } },
+            new TaskDef { Id = 3, Type = 6, Aim = 2000, Title = "Run 2000 m in one run", Rewards = new[] { 0, 0, 5, 0, 0, 0 } },
+            new TaskDef { Id = 4, Type = 10, Aim = 1, Title = "Buy or upgrade something in the shop", Rewards = new[] { 0, 300, 0, 0, 0, 0 } },
             new TaskDef { Id = 5, Type = 1, Aim = 5, Title = "Finish 5 runs", Rewards = new[] { 0, 0, 3, 0, 0, 0 } },
         };
 
@@ -114,9 +114,13 @@ namespace GameServer
                     return Refuse(500, "Not logged in: enter the game first.");
                 Player p = session.Player;
                 RefreshAction(p);
+                JsonObject stage = StageRoute(p, route, body);
+                if (stage != null)
+                    return stage;
                 switch (route)
                 {
                     case "user.playerHandler.getInfo": return Ok(new JsonObject { ["player"] = PlayerJson(p) });
+                    case "fight.fightHandler.end": return FightEnd(p, body);
                     case "user.tutorialHandler.getStep": return Ok(TutorialJson(p));
                     case "user.tutorialHandler.finish": return FinishTutorial(p);
                     case "entity.roleHandler.setDefault": return SetDefaultRole(p, body);

@@ -46,6 +46,7 @@ namespace GameServer
         public int Vehicle;         // vehicle type in use, 0: none
         public Dictionary<int, int> Items = new Dictionary<int, int>();
         public Dictionary<int, int> PropLv = new Dictionary<int, int>();  // shop prop id -> level, 1 until upgraded
+        public HashSet<int> Stages = new HashSet<int> { 1 };    // stages unlocked
 
         public int TutorialStep;
         public int TutorialActivity;

@@ -8,7 +8,7 @@ namespace GameServer
     {
         /// <summary>
         /// A finished run moves the progress on: runs (task type 1, achievement "First run"), the
-        /// best coins (type 2) and distance (type 3) of one run, the best score and the event
+        /// best coins (type 2) and distance (type 6) of one run (the client's TaskState), the best score and the event
         /// tokens collected (the exchange activity).
         /// </summary>
         public void RecordRun(Player p, int score, int coins, int distance, int tokens)
@@ -23,11 +23,11 @@ namespace GameServer
                 p.TaskProgress.TryGetValue(def.Id, out now);
                 if (def.Type == 1) p.TaskProgress[def.Id] = now + 1;
                 else if (def.Type == 2) p.TaskProgress[def.Id] = Math.Max(now, coins);
-                else if (def.Type == 3) p.TaskProgress[def.Id] = Math.Max(now, distance);
+                else if (def.Type == 6) p.TaskProgress[def.Id] = Math.Max(now, distance);
             }
         }
 
-        /// <summary>A shop purchase or upgrade that went through moves task type 4 and "First purchase" on.</summary>
+        /// <summary>A shop purchase or upgrade that went through moves task type 10 and "First purchase" on.</summary>
         private JsonObject CountPurchase(Player p, JsonObject reply)
         {
             if ((int)reply["code"] != 200)
@@ -38,7 +38,7 @@ namespace GameServer
             {
                 int now;
                 p.TaskProgress.TryGetValue(def.Id, out now);
-                if (def.Type == 4) p.TaskProgress[def.Id] = now + 1;
+                if (def.Type == 10) p.TaskProgress[def.Id] = now + 1;
             }
             return reply;
         }

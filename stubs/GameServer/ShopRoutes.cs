@@ -69,7 +69,8 @@ namespace GameServer
 
         /// <summary>
         /// shop.shopHandler.buy {good_id, pay_type (0 silver, 1 diamonds), prop_lv, prewar}: a pack takes its
-        /// price and credits its amount; a prop at level prop_lv goes up one level for silver.
+        /// price and credits its amount; a prop at level prop_lv goes up one level for silver; with prewar 1
+        /// a pre-run item is bought (StageRoutes).
         /// </summary>
         private JsonObject ShopBuy(Player p, JsonObject body)
         {
@@ -79,11 +80,11 @@ namespace GameServer
                 if (pack.Id == id) return BuyPack(p, pack, payType);
             foreach (Pack pack in SilverPacks)
                 if (pack.Id == id) return BuyPack(p, pack, payType);
+            if (GetInt(body, "prewar", 0) != 0)
+                return PrewarBuy(p, id, payType);
             int index = System.Array.IndexOf(Props, id);
             if (index < 0)
                 return Refuse(500, "There is no good " + id + " in the shop.");
-            if (GetInt(body, "prewar", 0) != 0)
-                return Refuse(500, "Pre-run items are not sold here.");
             int lv = PropLevel(p, id);
             if (GetInt(body, "prop_lv", -1) != lv)
                 return Refuse(500, "The level has changed: open the shop again.");

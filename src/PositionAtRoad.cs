@@ -1,0 +1,9 @@
+/// <summary>
+/// 角色所在的路
+/// </summary>
+public enum PositionAtRoad
+{
+    Left,
+    Middle,
+    Right,
+}

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LG;
+using UnityEngine;
+using Xunit;
+using static GameHarness;
+
+public class RunUiTests
+{
+    string m_dev;
+
+    GameServer.Player Me { get { return Server.Game.FindPlayer(m_dev); } }
+
+    static GameManager Run { get { return GameManager.instance; } }
+
+    /// <summary>A player logged in (online through role choice and sign-in, offline from the local data), then in a run.</summary>
+    void ToRun(bool network = true)
+    {
+        m_dev = Guid.NewGuid().ToString("N");
+        Boot(m_dev, network);
+        if (!network)
+            Click("CommonPromptUI/LG_Btn_OkBtn");
+        Until(() => Active("LG_Btn_PlayGame") != null);
+        Click("LG_Btn_PlayGame");
+        for (int i = 0; i < 8 && (Active("MainUI/LG_Btn_PlayGame") == null || Active("LG_Btn_OkBtn") != null); i++)
+        {
+            Wait(1);
+            if (Active("LG_Btn_OkBtn") != null)
+                Click("LG_Btn_OkBtn");
+        }
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        if (network)
+        {
+            Click("MainUI/LG_Btn_PlayGame");
+            Until(() => Active("ChangeCheckpointUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+            Click("ChangeCheckpointUI/LG_Btn_PlayGame");
+            Until(() => Active("ChangeItemUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+            Click("ChangeItemUI/LG_Btn_PlayGame");
+            Until(() => Application.loadedLevelName == "RunScene");
+        }
+        else
+            Application.LoadLevel("RunScene");
+        Wait(0.5f);
+    }
+
+    static void Die()
+    {
+        Run.LossHp(Run.iLife);
+        Run.IsDead();
+        Until(() => Active("ResurrectionUI") != null);
+    }
+
+    void ToResults()
+    {
+        Die();
+        Click("LG_Btn_NoUse");
+        Until(() => Active("ResultsUI") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+    }
+
+    static StopTaskItemInfo[] Rows(string list) { return Active(list).GetComponentsInChildren<StopTaskItemInfo>(); }
+
+    static string Lab(Component c, string name) { return c.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text; }
+
+    static string Spr(string name) { return Active(name).GetComponent<UISprite>().spriteName; }
+
+    [Fact]
+    public void PauseShowsTheTasksLiveAndBackResumesAfterTheCountdown()
+    {
+        ToRun();
+        Run.coin = 120;
+        Click("LG_Btn_Stop");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("0/30", Label("StopUI/LG_Go_StopWin/LG_Lbl_FinishNum"));
+        StopTaskItemInfo[] rows = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList");
+        Assert.Equal(5, rows.Length);
+        Assert.Equal(new[] { "0", "3" }, new[] { Lab(rows[0], "LG_Lbl_NowNumLabel"), Lab(rows[0], "LG_Lbl_NowSumLabel") });
+        Assert.Equal("120", Lab(rows[1], "LG_Lbl_NowNumLabel"));
+        Assert.Equal(((int)Run.distance).ToString(), Lab(rows[2], "LG_Lbl_NowNumLabel"));
+        float distance = Run.distance;
+        Wait(1);
+        Assert.Equal(distance, Run.distance);
+
+        Click("LG_Btn_Back");
+        Assert.Equal("stop_CD_01", Spr("LG_Spr_StopCD"));
+        Wait(1.2f);
+        Assert.Equal("stop_CD_02", Spr("LG_Spr_StopCD"));
+        Assert.Equal(0, Time.timeScale);
+        Until(() => Time.timeScale == 1, 5);
+        Assert.Null(Active("LG_Spr_StopCD"));
+        Wait(0.5f);
+        Assert.True(Run.distance > distance);
+    }
+
+    [Fact]
+    public void HomeLeavesTheRunForTheMainMenu()
+    {
+        ToRun();
+        Click("LG_Btn_Stop");
+        Click("LG_Btn_Home");
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        Assert.Equal("UIScene", Application.loadedLevelName);
+        Assert.False(UIController.instance.m_go_Login.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void AtZeroHpTheReviveScreenCountsDownThenTheResultsShow()
+    {
+        ToRun();
+        Die();
+        Assert.Equal("resurrection_num_01", Spr("LG_Spr_ResurrectionCD"));
+        Wait(2.1f);
+        Assert.Equal("resurrection_num_03", Spr("LG_Spr_ResurrectionCD"));
+        Assert.Null(Active("ResultsUI"));
+        Until(() => Active("ResultsUI") != null, 8);
+        Assert.Null(Active("ResurrectionUI"));
+    }
+
+    [Fact]
+    public void YesGoesToBillingAndUnpaidNothingRevives()
+    {
+        ToRun();
+        Die();
+        Click("LG_Btn_YesUse");
+        Assert.True(LoadWaitingView.instance.gameObject.activeSelf);
+        Wait(7);
+        Assert.True(Run.iLife <= 0);
+        Assert.NotNull(Active("ResurrectionUI"));
+        Assert.Null(Active("ResultsUI"));
+    }
+
+    [Fact]
+    public void AtTutorialStepFiveYesIsFreeAndTheRunGoesOn()
+    {
+        ToRun();
+        PlayerPrefs.SetInt("NowNewGuideKey", 5);
+        Die();
+        Assert.Equal(Text(900020), Label("LG_Go_PromptWin/LG_Lbl_PromptInfo"));
+        Click("LG_Btn_YesUse");
+        Until(() => Run.iLife > 0 && Active("ResurrectionUI") == null);
+        Assert.Equal(6, PlayerPrefs.GetInt("NowNewGuideKey"));
+        float distance = Run.distance;
+        Wait(0.5f);
+        Assert.True(Run.distance > distance);
+    }
+
+    [Fact]
+    public void ResultsCountUpAndTheServerCreditsSilverAndExpWithALevelUp()
+    {
+        ToRun();
+        int silver = Me.Silver;
+        Run.coin = 50;
+        Run.TotalScore = 9000;
+        ToResults();
+        int coins = (int)Run.coin + (int)Run.Addcoin, score = (int)Run.TotalScore + (int)Run.AddTotalScore;
+        Until(() => Label("LG_Lbl_GetScoreNum") == score.ToString() && Label("LG_Lbl_MoneyNum") == coins.ToString());
+        Assert.Equal("+1%", Label("LG_Lbl_TotalScoreAddNum"));
+        Assert.Equal(new[] { silver + coins, 2, score / 90 - 100 }, new[] { Me.Silver, Me.Lv, Me.Exp });
+        Assert.Equal(score.ToString(), Label("LG_Lbl_MyMaxScoreNum"));
+        StopTaskItemInfo[] rows = Rows("ResultsUI/LG_Go_TaskList");
+        Assert.Equal(new[] { "1", "50" }, new[] { Lab(rows[0], "LG_Lbl_NowNumLabel"), Lab(rows[1], "LG_Lbl_NowNumLabel") });
+    }
+
+    [Fact]
+    public void ResultButtonsGoBackUpgradeRestartAndShare()
+    {
+        ToRun();
+        ToResults();
+        Click("LG_Btn_ShareBtn");
+        Wait(0.5f);
+        Assert.Equal(1, CommonFuntion.iShareResult);
+        int energy = Me.Action;
+        Click("LG_Btn_ReStartBtn");
+        Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Assert.Equal(energy - 1, Me.Action);
+        Assert.True(Run.iLife > 0 && Run.TotalScore < 100);
+
+        ToResults();
+        Click("LG_Btn_UpRoleBtn");
+        Until(() => UIController.instance != null && UIController.instance.m_go_RoleUI.activeSelf);
+        Assert.True(UIController.instance.m_go_MainUI.activeSelf);
+
+        Application.LoadLevel("RunScene");
+        Wait(0.5f);
+        ToResults();
+        Click("LG_Btn_BackBtn");
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        Assert.False(UIController.instance.m_go_RoleUI.activeSelf);
+    }
+
+    [Fact]
+    public void OfflineResultsCountUpFromLocalValuesAndRestartSpendsLocalEnergy()
+    {
+        ToRun(false);
+        int silver = CommonData.m_PlayerInfo.iSilver, energy = CommonData.m_PlayerInfo.iAction;
+        Run.coin = 30;
+        Run.TotalScore = 500;
+        ToResults();
+        Until(() => Label("LG_Lbl_GetScoreNum") == ((int)Run.TotalScore + (int)Run.AddTotalScore).ToString() && Label("LG_Lbl_MyMaxScoreNum") != "");
+        Assert.Equal(silver + 30, CommonData.m_PlayerInfo.iSilver);
+        Click("LG_Btn_ReStartBtn");
+        Assert.Null(Active("ResultsUI"));
+        Assert.Equal(energy - 1, CommonData.m_PlayerInfo.iAction);
+    }
+
+    [Fact]
+    public void TheServerRefusesARunWhoseSecretDoesNotCheckOut()
+    {
+        ToRun();
+        int silver = Me.Silver;
+        Dictionary<string, object> reply = null;
+        Dictionary<string, object> body = new Dictionary<string, object> { ["silver"] = 100, ["meter"] = 10, ["time"] = 5, ["score"] = 900, ["timestamp"] = 1, ["secret"] = "x" };
+        PlayGameUIManage.instance.SendMessage("fight.fightHandler.end", body, msg => reply = msg);
+        Until(() => reply != null);
+        Assert.Equal(500, reply["code"]);
+        Assert.Equal(silver, Me.Silver);
+        reply = null;
+        body["secret"] = CommonFuntion.Encrypt(CommonFuntion.Encrypt("LG" + 500 + 10 + 5 + 900 + 1));
+        PlayGameUIManage.instance.SendMessage("fight.fightHandler.end", body, msg => reply = msg);
+        Until(() => reply != null);
+        Assert.Equal(10, DictionaryUnity.GetSafeIntValue(DictionaryUnity.GetSafeDictionaryValue(reply, "result"), "exp"));
+        Assert.Equal(silver + 100, Me.Silver);
+    }
+
+    [Fact]
+    public void AUseItemTaskCountsTheBuffItemOfItsObject()
+    {
+        ToRun();
+        CommonData.m_selectBuffItemList.Add(BuffItemType.AddHP);
+        Run.m_taskList = new List<LGTaskItemInfoData>
+        {
+            new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)TaskState.UseItem, ["obj"] = (int)BuffItemType.AddHP, ["now"] = 2, ["aim"] = 5 }),
+        };
+        Click("LG_Btn_Stop");
+        StopTaskItemInfo row = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList")[0];
+        Assert.Equal("3", Lab(row, "LG_Lbl_NowNumLabel"));
+        Assert.Equal("stop_taskname_08_3", row.GetComponentInChildren<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void HpSegmentsFollowTheLifeAndRefillWhole()
+    {
+        ToRun();
+        HpManage hp = PlayGameUIManage.instance.m_HpManage;
+        Run.LossHp(Run.iLife * 0.3f);
+        Assert.Equal(0.5f, hp.list_hplist[3].fillAmount, 3);
+        Assert.False(hp.list_hplist[4].gameObject.activeSelf);
+        Assert.True(hp.list_hpbglist[4].gameObject.activeSelf);
+        Run.ReBlood();
+        Assert.Equal(1f, hp.list_hplist[3].fillAmount);
+        Assert.True(hp.list_hplist[4].gameObject.activeSelf);
+    }
+}

@@ -118,9 +118,6 @@ public class PlayGameUIManage : LGSocketMonoBehaviour
     void HideScoreBonusLabel()
     {
         NGUITools.SetActive(m_go_ScoreBonus, false);
-
-        // 跑酷中的新手引导（复活和结算）
-        NGUITools.AddChild(gameObject, Resources.Load("UI/NewGuide") as GameObject);
     }
 
     /// <summary>

@@ -106,6 +106,9 @@ public class UIController : LGSocketMonoBehaviour
         // 资源条和主界面一起显示
         if (go == m_go_MainUI)
             AppearController(m_go_PlayResources);
+        // 新手第14步：还没做过汽车引导时，主界面引导到汽车按钮
+        if (go == m_go_MainUI && CommonData.newGuideKey != null && CommonData.newGuideKey.iUplockCar == 0)
+            go.GetComponent<MainUIManager>().CountiueGuide();
         // 开始游戏的回复成功后才有本局的角色属性
         if (go == m_go_ChangeItemUI)
             CommonData.m_CurrentRunningRole = null;

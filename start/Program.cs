@@ -136,7 +136,7 @@ public static class Program
     /// <summary>The active object NAME or PATH/NAME; the newest when several match.</summary>
     public static GameObject FindActive(string name)
     {
-        GameObject found = EngineHost.SceneObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || Path(go).EndsWith("/" + name)));
+        GameObject found = EngineHost.SceneObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || ("/" + Path(go)).EndsWith("/" + name)));
         if (found == null)
             Console.WriteLine("no active object " + name);
         return found;

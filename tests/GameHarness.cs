@@ -54,6 +54,20 @@ public static class GameHarness
         }
     }
 
+    /// <summary>From the login screen to the main menu: Play, then each OK that comes (role choice, sign-in).</summary>
+    public static void PlayToMainMenu()
+    {
+        Until(() => Active("LG_Btn_PlayGame") != null);
+        Click("LG_Btn_PlayGame");
+        for (int i = 0; i < 8 && (Active("MainUI/LG_Btn_PlayGame") == null || Active("LG_Btn_OkBtn") != null); i++)
+        {
+            Wait(1);
+            if (Active("LG_Btn_OkBtn") != null)
+                Click("LG_Btn_OkBtn");
+        }
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+    }
+
     /// <summary>Runs frames for that much game time.</summary>
     public static void Wait(float seconds)
     {

@@ -13,15 +13,7 @@ public class RunCoreTests
     static void ToRun()
     {
         Boot();
-        Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        for (int i = 0; i < 8 && (Active("MainUI/LG_Btn_PlayGame") == null || Active("LG_Btn_OkBtn") != null); i++)
-        {
-            Wait(1);
-            if (Active("LG_Btn_OkBtn") != null)
-                Click("LG_Btn_OkBtn");
-        }
-        Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        PlayToMainMenu();
         Click("MainUI/LG_Btn_PlayGame");
         Until(() => Active("ChangeCheckpointUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
         Click("ChangeCheckpointUI/LG_Btn_PlayGame");

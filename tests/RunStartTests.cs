@@ -16,15 +16,7 @@ public class RunStartTests
     {
         m_dev = m_dev ?? Guid.NewGuid().ToString("N");
         Boot(m_dev, dataDir: dataDir);
-        Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        for (int i = 0; i < 8 && (Active("MainUI/LG_Btn_PlayGame") == null || Active("LG_Btn_OkBtn") != null); i++)
-        {
-            Wait(1);
-            if (Active("LG_Btn_OkBtn") != null)
-                Click("LG_Btn_OkBtn");
-        }
-        Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        PlayToMainMenu();
     }
 
     static void Press(GameObject go)

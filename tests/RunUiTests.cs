@@ -21,15 +21,7 @@ public class RunUiTests
         Boot(m_dev, network);
         if (!network)
             Click("CommonPromptUI/LG_Btn_OkBtn");
-        Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        for (int i = 0; i < 8 && (Active("MainUI/LG_Btn_PlayGame") == null || Active("LG_Btn_OkBtn") != null); i++)
-        {
-            Wait(1);
-            if (Active("LG_Btn_OkBtn") != null)
-                Click("LG_Btn_OkBtn");
-        }
-        Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        PlayToMainMenu();
         if (network)
         {
             Click("MainUI/LG_Btn_PlayGame");
@@ -149,6 +141,7 @@ public class RunUiTests
     public void ResultsCountUpAndTheServerCreditsSilverAndExpWithALevelUp()
     {
         ToRun();
+        Me.TutorialStep = 20;   // past the tour, whose own tasks would list first
         int silver = Me.Silver;
         Run.coin = 50;
         Run.TotalScore = 9000;

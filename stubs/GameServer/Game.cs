@@ -123,6 +123,7 @@ namespace GameServer
                     case "fight.fightHandler.end": return FightEnd(p, body);
                     case "user.tutorialHandler.getStep": return Ok(TutorialJson(p));
                     case "user.tutorialHandler.finish": return FinishTutorial(p);
+                    case "user.tutorialHandler.avoid": return AvoidTutorial(p);
                     case "entity.roleHandler.setDefault": return SetDefaultRole(p, body);
                     case "entity.roleHandler.getList": return Ok(RolesJson(p));
                     case "mail.mailHandler.getList": return Ok(MailListJson(p));
@@ -431,7 +432,7 @@ namespace GameServer
         {
             ResetDay(p);
             JsonArray list = new JsonArray();
-            foreach (TaskDef def in DayTasks)
+            foreach (TaskDef def in Tasks(p))
             {
                 if (p.TasksClaimed.Contains(def.Id))
                     continue;

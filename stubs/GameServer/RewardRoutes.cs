@@ -8,7 +8,7 @@ namespace GameServer
     {
         /// <summary>
         /// A finished run moves the progress on: runs (task type 1, achievement "First run"), the
-        /// best coins (type 2) and distance (type 6) of one run (the client's TaskState), the best score and the event
+        /// best coins (type 2), distance (type 6) and score (type 9) of one run (the client's TaskState), the best score and the event
         /// tokens collected (the exchange activity).
         /// </summary>
         public void RecordRun(Player p, int score, int coins, int distance, int tokens)
@@ -17,13 +17,14 @@ namespace GameServer
             p.Runs++;
             p.Score = Math.Max(p.Score, score);
             p.Collected += tokens;
-            foreach (TaskDef def in DayTasks)
+            foreach (TaskDef def in AllTasks)
             {
                 int now;
                 p.TaskProgress.TryGetValue(def.Id, out now);
                 if (def.Type == 1) p.TaskProgress[def.Id] = now + 1;
                 else if (def.Type == 2) p.TaskProgress[def.Id] = Math.Max(now, coins);
                 else if (def.Type == 6) p.TaskProgress[def.Id] = Math.Max(now, distance);
+                else if (def.Type == 9) p.TaskProgress[def.Id] = Math.Max(now, score);
             }
         }
 
@@ -34,7 +35,7 @@ namespace GameServer
                 return reply;
             ResetDay(p);
             p.Purchases++;
-            foreach (TaskDef def in DayTasks)
+            foreach (TaskDef def in AllTasks)
             {
                 int now;
                 p.TaskProgress.TryGetValue(def.Id, out now);
@@ -48,7 +49,7 @@ namespace GameServer
         {
             ResetDay(p);
             int id = GetInt(body, "task_id", -1);
-            TaskDef def = Array.Find(DayTasks, delegate(TaskDef t) { return t.Id == id; });
+            TaskDef def = Array.Find(AllTasks, delegate(TaskDef t) { return t.Id == id; });
             if (def == null)
                 return Refuse(500, "There is no such task.");
             if (p.TasksClaimed.Contains(id))

@@ -68,6 +68,19 @@ public static class GameHarness
         Until(() => Active("MainUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
     }
 
+    /// <summary>From the login screen of a new player to the main menu, choosing the card at the right (role type 6).</summary>
+    public static void PickRightCardToMainMenu()
+    {
+        Click("LG_Btn_PlayGame");
+        Until(() => UIController.instance.m_go_ChangRoleUI.activeSelf);
+        Click("LG_Go_Role3");
+        Click("ChangRoleUI/LG_Btn_OkBtn");
+        Until(() => UIController.instance.m_go_SignInUI.activeSelf && Prompt(100011));
+        Click("CommonPromptUI/LG_Btn_OkBtn");
+        Click("SignInUI/LG_Btn_OkBtn");
+        Until(() => UIController.instance.m_go_MainUI.activeSelf && Label("LG_Lbl_ReloName") != "");
+    }
+
     /// <summary>Runs frames for that much game time.</summary>
     public static void Wait(float seconds)
     {

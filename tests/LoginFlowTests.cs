@@ -15,19 +15,6 @@ public class LoginFlowTests
         return device;
     }
 
-    // from the login screen of a new player to the main menu, choosing the card at the right
-    static void ToMainMenu()
-    {
-        Click("LG_Btn_PlayGame");
-        Until(() => UIController.instance.m_go_ChangRoleUI.activeSelf);
-        Click("LG_Go_Role3");
-        Click("ChangRoleUI/LG_Btn_OkBtn");
-        Until(() => UIController.instance.m_go_SignInUI.activeSelf && Prompt(100011));
-        Click("CommonPromptUI/LG_Btn_OkBtn");
-        Click("SignInUI/LG_Btn_OkBtn");
-        Until(() => UIController.instance.m_go_MainUI.activeSelf && Label("LG_Lbl_ReloName") != "");
-    }
-
     [Fact]
     public void PlayLogsANewPlayerInToTheRoleChoice()
     {
@@ -75,7 +62,7 @@ public class LoginFlowTests
     public void SignInDaysBeforeTodayAreFinishedAndLaterOnesOpen()
     {
         string device = NewPlayer();
-        ToMainMenu();
+        PickRightCardToMainMenu();
         Server.Game.Now = () => DateTime.Now.AddDays(1);
         try
         {
@@ -97,7 +84,7 @@ public class LoginFlowTests
     {
         string data = System.IO.Directory.CreateTempSubdirectory("game").FullName;
         string device = NewPlayer(data);
-        ToMainMenu();
+        PickRightCardToMainMenu();
         Assert.Equal("Bass", Label("LG_Lbl_ReloName"));
         Assert.Equal("1", Label("LG_Lbl_MailNum"));
         Assert.Equal(CommonData.m_PlayerInfo.iSilver.ToString(), Label("LG_Lbl_MoneyNum"));

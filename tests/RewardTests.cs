@@ -16,15 +16,7 @@ public class RewardTests
     {
         m_dev = device ?? Guid.NewGuid().ToString("N");
         Boot(m_dev);
-        Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        for (int i = 0; i < 8 && (Active("LG_Btn_Reward") == null || Active("LG_Lbl_DiamondNum") == null); i++)
-        {
-            Wait(1);
-            if (Active("LG_Btn_OkBtn") != null)
-                Click("LG_Btn_OkBtn");
-        }
-        Until(() => Active("LG_Btn_Reward") != null && Active("LG_Lbl_DiamondNum") != null);
+        PlayToMainMenu();
     }
 
     /// <summary>Upgrades the first prop in the shop (5500 silver left) and comes back to the main menu.</summary>

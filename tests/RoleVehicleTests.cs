@@ -14,24 +14,11 @@ public class RoleVehicleTests
         string device = Guid.NewGuid().ToString("N");
         Boot(device);
         Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        Until(() => UIController.instance.m_go_ChangRoleUI.activeSelf);
-        Click("LG_Go_Role3");
-        Click("ChangRoleUI/LG_Btn_OkBtn");
-        Until(() => UIController.instance.m_go_SignInUI.activeSelf && Says(100011));
-        Click("CommonPromptUI/LG_Btn_OkBtn");
-        Click("SignInUI/LG_Btn_OkBtn");
-        Until(() => UIController.instance.m_go_MainUI.activeSelf && Active("LG_Lbl_ReloName") != null);
+        PickRightCardToMainMenu();
         Player p = Server.Game.FindPlayer(device);
         p.Lv = lv;
         Refresh(p);
         return p;
-    }
-
-    // the prompt (not a tutorial bubble) is open with the text of that id
-    static bool Says(int id)
-    {
-        return CommonPromptUIManage.instance.gameObject.activeSelf && Label("CommonPromptUI/LG_Lbl_PromptInfo") == Text(id);
     }
 
     // the player's state was changed on the server: the game fetches it again
@@ -86,7 +73,7 @@ public class RoleVehicleTests
         Click("LG_Btn_Role");
         Until(() => Label("LG_Go_RoleUI/LG_Lbl_LvNum") == "1");
         Click("LG_Go_RoleUI/LG_Btn_UpGradeBtn");
-        Assert.True(Says(100044));
+        Assert.True(Prompt(100044));
         Click("CommonPromptUI/LG_Btn_GotoBtn");
         Until(() => UIController.instance.m_go_Shop.activeSelf);
 
@@ -126,25 +113,25 @@ public class RoleVehicleTests
         Click("LG_Go_FashionItem1");
         Assert.Equal("30", Label("LG_Lbl_UpLockFashionMoneyNum"));
         Click("LG_Btn_UpLockFashionBtn");
-        Until(() => Says(100034) && Label("LG_Lbl_DiamondNum") == "20");
+        Until(() => Prompt(100034) && Label("LG_Lbl_DiamondNum") == "20");
         Until(() => Active("LG_Btn_PutOnBtn") != null);
         Click("LG_Btn_PutOnBtn");
-        Until(() => Says(100047));
+        Until(() => Prompt(100047));
         Assert.Equal(601, p.Roles[6].Tex);
 
         Click("LG_Go_FashionItem3");        // 10 pieces
         Click("LG_Btn_UpLockFashionBtn");
-        Assert.True(Says(100053));
+        Assert.True(Prompt(100053));
         p.Roles[6].Pieces = 10;
         Click("LG_Btn_FashionBackBtn");
         Click("LG_Btn_FashionBtn");
         Until(() => Active("LG_Go_FashionItem3/LG_Spr_Icon")?.GetComponent<UISprite>().spriteName == "603");
         Click("LG_Go_FashionItem3");
         Click("LG_Btn_UpLockFashionBtn");
-        Until(() => Says(100034) && p.Roles[6].Outfits.Contains(603));
+        Until(() => Prompt(100034) && p.Roles[6].Outfits.Contains(603));
         Click("LG_Go_FashionItem2");        // 3000 silver
         Click("LG_Btn_UpLockFashionBtn");
-        Until(() => Says(100034) && p.Silver == 3000);
+        Until(() => Prompt(100034) && p.Silver == 3000);
 
         Click("LG_Btn_FashionBackBtn");
         Click("MainUI/LG_Btn_Right");
@@ -158,7 +145,7 @@ public class RoleVehicleTests
     {
         ToMainMenu();
         Click("LG_Btn_CarBtn");
-        Assert.True(Says(100055));
+        Assert.True(Prompt(100055));
         Assert.False(UIController.instance.m_go_RoleUI.activeSelf);
     }
 
@@ -172,11 +159,11 @@ public class RoleVehicleTests
         Assert.Equal(0.5f, Active("LG_Spr_EnergyBar").GetComponent<UISprite>().fillAmount);
 
         Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
-        Until(() => Says(100031) || Active("LG_Go_CarUI/LG_Btn_UpGradeBtn") != null);
+        Until(() => Prompt(100031) || Active("LG_Go_CarUI/LG_Btn_UpGradeBtn") != null);
         Until(() => Active("LG_Go_CarUI/LG_Btn_UpGradeBtn") != null);
         Assert.Equal(20, p.Emoney);
         Click("LG_Go_CarUI/LG_Btn_UpGradeBtn");
-        Until(() => Says(100032) && Label("LG_Lbl_CarLv") == "2");
+        Until(() => Prompt(100032) && Label("LG_Lbl_CarLv") == "2");
         Assert.Equal("55/100", Label("LG_Lbl_EnergyInfo"));
         Assert.Equal(5000, p.Silver);
         Click("LG_Btn_ChangeBtn");
@@ -187,7 +174,7 @@ public class RoleVehicleTests
         Assert.Equal("Tour Bus", Label("LG_Lbl_CarName"));
         Assert.Equal("8000", Label("LG_Lbl_UpLockNeed"));
         Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
-        Assert.True(Says(100044));
+        Assert.True(Prompt(100044));
         Assert.NotNull(Active("CommonPromptUI/LG_Btn_GotoBtn"));
         Click("CommonPromptUI/LG_Btn_BackBtn");
         Click("LG_Go_CarUI/LG_Btn_Right");
@@ -212,7 +199,7 @@ public class RoleVehicleTests
         Refresh(p);
         OpenVehicles();
         Click("LG_Go_CarUI/LG_Btn_UpGradeBtn");
-        Assert.True(Says(100044));
+        Assert.True(Prompt(100044));
         Click("CommonPromptUI/LG_Btn_BackBtn");
 
         p.Vehicles[1].Lv = 10;
@@ -221,7 +208,7 @@ public class RoleVehicleTests
         UIController.instance.m_go_RoleUI.GetComponentInChildren<CarUIManage>().Init();
         Until(() => Label("LG_Lbl_CarLv") == "10");
         Click("LG_Go_CarUI/LG_Btn_UpGradeBtn");
-        Assert.True(Says(100043));
+        Assert.True(Prompt(100043));
         Wait(0.5f);
         Assert.Equal(10, p.Vehicles[1].Lv);
     }
@@ -236,7 +223,7 @@ public class RoleVehicleTests
         Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
         Until(() => p.Vehicles.ContainsKey(1));
         Assert.Equal(0, p.Emoney);
-        Assert.False(Says(100042));
+        Assert.False(Prompt(100042));
     }
 
     [Fact]
@@ -248,6 +235,6 @@ public class RoleVehicleTests
         Until(() => Label("LG_Go_RoleUI/LG_Lbl_LvNum") == "30");
         Assert.Null(Active("LG_Go_RoleUI/LG_Btn_UpGradeBtn"));
         Click("LG_Btn_OneKeyUpGradeBtn");
-        Assert.True(Says(200016));
+        Assert.True(Prompt(200016));
     }
 }

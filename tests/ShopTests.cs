@@ -17,17 +17,7 @@ public class ShopTests
     {
         m_dev = Guid.NewGuid().ToString("N");
         Boot(m_dev);
-        Until(() => Active("LG_Btn_PlayGame") != null);
-        Click("LG_Btn_PlayGame");
-        Until(() => UIController.instance.m_go_ChangRoleUI.activeSelf);
-        // OK through the role choice, the sign-in prompt and calendar and whatever else opens on the way
-        for (int i = 0; i < 8 && (Active("LG_Btn_Item") == null || Active("LG_Lbl_DiamondNum") == null); i++)
-        {
-            Wait(1);
-            if (Active("LG_Btn_OkBtn") != null)
-                Click("LG_Btn_OkBtn");
-        }
-        Until(() => Active("LG_Btn_Item") != null && Active("LG_Lbl_DiamondNum") != null);
+        PlayToMainMenu();
     }
 
     static void Press(GameObject root, string name)

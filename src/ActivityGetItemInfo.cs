@@ -161,14 +161,8 @@ public class ActivityGetItemInfo : LGBaseMonoBehaviour
 		// A step counts as finished once the exchange count reaches it. It is claimable only when
 		// it is the next step and count covers iNum: exchange count 2, iStep 3, count 50 and iNum
 		// 40 show the claimable marker.
-		if(CommonData.iActivityExchangeCount >= data.iStep)
-		{
-			NGUITools.SetActive(m_go_Finish, true);
-		}
-		else if(CommonData.iActivityExchangeCount == data.iStep - 1 && count >= data.iNum)
-		{
-			NGUITools.SetActive(m_go_CanGetReward, true);
-		}
+		NGUITools.SetActive(m_go_Finish, CommonData.iActivityExchangeCount >= data.iStep);
+		NGUITools.SetActive(m_go_CanGetReward, CommonData.iActivityExchangeCount == data.iStep - 1 && count >= data.iNum);
 	}
 	#endregion
 

@@ -32,6 +32,7 @@ public class GameManager : MonoBehaviour
     public float AddSpeedSprintAddNum = 5;  //冲刺时间
     public float FlyAwayAddNum = 8;         //无敌和飞行时间
     public float DoubleScoceAddNum = 10;    //双倍时间
+    public float AddHPAddNum = 50;          //开局道具加血
 
     public float AddTotalScore;             //加成的得分
     public float Addcoin;                   //加成的金币
@@ -108,11 +109,21 @@ public class GameManager : MonoBehaviour
         f_ChangeItemAddScore = CommonData.buyChangeItemAddNum == 3 ? CommonData.f_ItemAddNum : 0;
         f_ChangeItemDamageReduction = CommonData.buyChangeItemAddNum == 4 ? CommonData.f_ItemAddNum : 0;
         CommonData.buyChangeItemAddNum = 0;
+        // 开局道具：加血，终点冲刺（开局冲刺在回到起点之后）
+        if (CommonData.m_selectBuffItemList.Contains(BuffItemType.AddHP))
+            m_maxLife += AddHPAddNum;
+        m_EndRushtrue = m_haveEndRush = CommonData.m_selectBuffItemList.Contains(BuffItemType.EndSprint);
         iLife = m_maxLife;
 
         m_taskList = CommonData.m_TaskList != null ? CommonData.m_TaskList.listTaskItems : new List<LGTaskItemInfoData>();
 
         PlayerController.instance.Reset(m_startPosition);
+        if (CommonData.m_selectBuffItemList.Contains(BuffItemType.StartSprint))
+        {
+            PlayerController.instance.Sprint(23, AddSpeedSprintAddNum);
+            ItemSkillManage.instance.m_AddSpeedCoolTime = AddSpeedSprintAddNum;
+            ItemSkillManage.instance.m_isOpenAddSpeed = true;
+        }
         ShowHp();
         Pause(false);
         game_StartTime = Time.time;
@@ -120,6 +131,14 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
+        // 终点冲刺跑完，这局结束
+        if (m_EndRushing && PlayerController.instance.timeSprint <= 0)
+        {
+            ReRush(false);
+            m_isDead = true;
+            game_EndTime = Time.time;
+            PlayGameUIManage.instance.ShowResultsUIFun();
+        }
         speed = m_isDead ? 0 : PlayerController.instance.gameingSpeed;
         if (!m_isPause)
         {

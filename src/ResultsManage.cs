@@ -63,6 +63,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 	float iExpPlayMaxNum;	
 	float iGetExp;
 	float iAddExp;
+	int iExpLevels;	//the levels the run's EXP still passes in the count-up
 	
 	float iMaxScore;
 
@@ -521,6 +522,9 @@ public class ResultsManage : LGSocketMonoBehaviour
 			m_lab_GetMoney.text="0";
 			
 			
+			iExpLevels=0;
+			for(int e=(int)iExp+a.iExp,lv=CommonData.m_PlayerInfo.iLv;e>=int.Parse(LanguageManager.GetInstance().Get(key+lv));lv++,iExpLevels++)
+				e-=int.Parse(LanguageManager.GetInstance().Get(key+lv));
 			// The stored experience is replaced with the server's value before the bar is drawn,
 			// while iExp still holds the old value so the count-up starts from there.
 			CommonData.m_PlayerInfo.iExp=a.iExp_now;
@@ -739,7 +743,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 				{
 					iExp+=myData.iExp/50.0f;
 					int expMax=int.Parse(LanguageManager.GetInstance().Get(key+CommonData.m_PlayerInfo.iLv));
-					if(iExp>=iExpPlayMaxNum)
+					if(iExp>=iExpPlayMaxNum&&iExpLevels==0)
 					{
 						Debug.Log("expMax = "+expMax);
 						iExp=iExpPlayMaxNum;
@@ -748,6 +752,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 					else if(iExp>=expMax)
 					{
 						iExp-=expMax;
+						iExpLevels--;
 						Debug.Log("exp_now = "+iExp);
 						if(myData.isLevelup)
 							CommonData.m_PlayerInfo.iLv++;

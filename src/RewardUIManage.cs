@@ -254,6 +254,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		if(PlayerPrefs.GetInt("NowNewGuideKey") == 14)
 		{
+			NewGuideManage.instance.isNotClose = true;
 			NewGuideManage.Close();
 		}
 		

@@ -178,6 +178,9 @@ public class UIController : LGSocketMonoBehaviour
         // 选择道具界面打开着时重新加载道具（买道具后数量变化）
         if (m_go_ChangeItemUI.activeSelf)
             m_go_ChangeItemUI.GetComponent<ChangeItemUIManage>().InitData();
+        // 商店打开着时刷新体力（买体力后）
+        if (m_go_Shop.activeSelf)
+            m_go_Shop.GetComponent<ShopManage>().UpdateEnergy();
     }
 
     /// <summary>

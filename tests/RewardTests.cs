@@ -149,6 +149,21 @@ public class RewardTests
     }
 
     [Fact]
+    public void AfterAClaimEachSlotShowsOnlyItsOwnState()
+    {
+        ToMainMenu();
+        Me.Collected = 25;
+        Me.ExchangeStep = 1;
+        Click("LG_Go_UpBtn/LG_Btn_Exchange");
+        Until(() => Active("LG_Lbl_MyCollectItemNum") != null && Label("LG_Lbl_MyCollectItemNum") == "25/100");
+        Click("LG_Go_GetItem3");   // the claim names no slot: the server claims step 2
+        Until(() => Me.ExchangeStep == 2 && !LoadWaitingView.instance.gameObject.activeSelf);
+        Wait(0.5f);
+        Assert.Equal(new[] { true, true, false, false, false }, Enumerable.Range(1, 5).Select(i => Child(Slot(i).transform, "LG_Spr_Finish").activeSelf));
+        Assert.Equal(new[] { false, false, false, false, false }, Enumerable.Range(1, 5).Select(i => Child(Slot(i).transform, "LG_Spr_CanGetReward").activeSelf));
+    }
+
+    [Fact]
     public void TheFirstExchangeRunsTheGuidedStep()
     {
         ToMainMenu();

@@ -160,6 +160,47 @@ public class RunStartTests
         Assert.NotEqual(DateTime.MinValue, CommonData.m_RecoveryTime);
     }
 
+    /// <summary>A run started with these boosts owned.</summary>
+    void RunWith(params int[] boosts)
+    {
+        ToMainMenu();
+        foreach (int id in boosts)
+            Me.Items[id] = 1;
+        OpenItems();
+        Click("ChangeItemUI/LG_Btn_PlayGame");
+        Until(() => Application.loadedLevelName == "RunScene" && GameManager.instance != null);
+    }
+
+    [Fact]
+    public void HeadStartSprintsAndExtraHeartRaisesTheHpAtTheStart()
+    {
+        RunWith(414, 416);
+        Wait(1.5f);
+        Assert.Equal(23, PlayerController.instance.gameingSpeed);
+        Assert.NotNull(Active("LG_Spr_AddSpeedBar"));
+        Assert.Equal("150/150", Label("LG_Lbl_HpBarNum"));
+        Wait(4);
+        Assert.Null(Active("LG_Spr_AddSpeedBar"));
+        Assert.Equal(10, PlayerController.instance.gameingSpeed);
+    }
+
+    [Fact]
+    public void FinalDashRushesOnceAfterNoThenTheResultsCome()
+    {
+        RunWith(415);
+        Wait(0.5f);
+        GameManager.instance.LossHp(GameManager.instance.iLife);
+        GameManager.instance.IsDead();
+        Until(() => Active("ResurrectionUI") != null);
+        Click("LG_Btn_NoUse");
+        Wait(1.5f);
+        Assert.True(GameManager.instance.m_EndRushing && !GameManager.instance.m_haveEndRush);
+        Assert.Equal(23, PlayerController.instance.gameingSpeed);
+        Assert.Null(Active("ResultsUI"));
+        Until(() => Active("ResultsUI") != null);
+        Assert.Equal(0, GameManager.instance.speed);
+    }
+
     [Fact]
     public void BoostsAreSentOnlyOnceTheTutorialKeyAllows()
     {

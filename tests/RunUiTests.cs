@@ -144,12 +144,14 @@ public class RunUiTests
         Me.TutorialStep = 20;   // past the tour, whose own tasks would list first
         int silver = Me.Silver;
         Run.coin = 50;
-        Run.TotalScore = 9000;
+        Run.TotalScore = 45000;
         ToResults();
         int coins = (int)Run.coin + (int)Run.Addcoin, score = (int)Run.TotalScore + (int)Run.AddTotalScore;
         Until(() => Label("LG_Lbl_GetScoreNum") == score.ToString() && Label("LG_Lbl_MoneyNum") == coins.ToString());
         Assert.Equal("+1%", Label("LG_Lbl_TotalScoreAddNum"));
-        Assert.Equal(new[] { silver + coins, 2, score / 90 - 100 }, new[] { Me.Silver, Me.Lv, Me.Exp });
+        // EXP from 0 through Lv 1 (100) and Lv 2 (300) to the rest of Lv 3's 600
+        Assert.Equal(new[] { silver + coins, 3, score / 90 - 400 }, new[] { Me.Silver, Me.Lv, Me.Exp });
+        Assert.Equal(new[] { "3", (score / 90 - 400) * 100 / 600 + "%" }, new[] { Label("ResultsUI/LG_Lbl_LvNum"), Label("ResultsUI/LG_Lbl_ExpNum") });
         Assert.Equal(score.ToString(), Label("LG_Lbl_MyMaxScoreNum"));
         StopTaskItemInfo[] rows = Rows("ResultsUI/LG_Go_TaskList");
         Assert.Equal(new[] { "1", "50" }, new[] { Lab(rows[0], "LG_Lbl_NowNumLabel"), Lab(rows[1], "LG_Lbl_NowNumLabel") });

@@ -99,6 +99,18 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheShopsEnergyFollowsAnEnergyBuy()
+    {
+        ToMainMenu();
+        OpenShop();
+        Click("LG_Go_StrengthPage");
+        Assert.Equal("10", Label("Shop/LG_Go_Energy/LG_Lbl_EnergyNum"));
+        Press(Row("LG_Go_StrengthList", 103).gameObject, "LG_Btn_BuyBtn");
+        Until(() => Label("LG_Lbl_MoneyNum") == "3000");
+        Assert.Equal("20", Label("Shop/LG_Go_Energy/LG_Lbl_EnergyNum"));
+    }
+
+    [Fact]
     public void ShortOfDiamondsOrSilverTheGotoButtonOpensThatTab()
     {
         ToMainMenu();

@@ -178,6 +178,23 @@ public class TourTests
     }
 
     [Fact]
+    public void BackFromTheRewardsAtStep14KeepsTheVehiclePrompt()
+    {
+        AtStep(13);
+        Me.TasksClaimed.UnionWith(new[] { 21, 22, 23, 24 });
+        Me.TaskProgress[25] = 3;
+        Arrow("LG_Go_TaskItemList/LG_Go_TaskItem(Clone)");
+        Arrow();
+        Until(() => Key == 14 && Shown("LG_Go_PromptWin") && Guide("right") == Text(900032));
+        Click("LG_Go_PromptWin");
+        Arrow("NewGuide/LG_Go_LeftPromptWin");
+        Wait(2);
+        Assert.Equal(Text(900012), Guide("left"));
+        Arrow();
+        Until(() => Prompt(100055));
+    }
+
+    [Fact]
     public void ASwipeArrowRunsItsStepOnlyForADragItsWay()
     {
         AtStep(20);

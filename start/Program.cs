@@ -86,16 +86,16 @@ public static class Program
                     Console.WriteLine(shown);
                 break;
             case "click":
-                if ((go = FindActive(parts[1])) != null)
-                    UICamera.Click(go);
+                if ((go = FindActive(parts[1])) != null && !UICamera.Click(go))
+                    Console.WriteLine(parts[1] + " takes no tap (collider off)");
                 break;
             case "type":
                 if ((go = FindActive(parts[1])) != null)
                     go.GetComponent<UIInput>().value = line.Substring(line.IndexOf(parts[1]) + parts[1].Length).Trim();
                 break;
             case "drag":
-                if ((go = FindActive(parts[1])) != null)
-                    UICamera.Drag(go, new Vector2(float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture)));
+                if ((go = FindActive(parts[1])) != null && !UICamera.Drag(go, new Vector2(float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture))))
+                    Console.WriteLine(parts[1] + " takes no tap (collider off)");
                 break;
             case "touch":
                 Touch(parts[1]);
@@ -133,10 +133,13 @@ public static class Program
         item.transform.position = player.position;
     }
 
-    /// <summary>The active object NAME or PATH/NAME; the newest when several match.</summary>
+    /// <summary>The active object NAME or PATH/NAME; the newest when several match, or with NAME#N the Nth match in the order `show` prints.</summary>
     public static GameObject FindActive(string name)
     {
-        GameObject found = EngineHost.SceneObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || ("/" + Path(go)).EndsWith("/" + name)));
+        int hash = name.LastIndexOf('#'), n = 0;
+        string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) ? name.Substring(0, hash) : name;
+        List<GameObject> matches = EngineHost.SceneObjects.Where(go => go.activeInHierarchy && (go.name == path || ("/" + Path(go)).EndsWith("/" + path))).ToList();
+        GameObject found = n > 0 ? matches.ElementAtOrDefault(n - 1) : matches.LastOrDefault();
         if (found == null)
             Console.WriteLine("no active object " + name);
         return found;

@@ -128,6 +128,21 @@ public class LoginButtonsTests
     }
 
     [Fact]
+    public void ASecondOpenDuringTheChestAnimationSpendsNoDraw()
+    {
+        LoggedInOnce(Guid.NewGuid().ToString("N"));
+        Click("LG_Btn_Luckydraw");
+        Until(() => Prompt(200050));
+        Click("CommonPromptUI/LG_Btn_OkBtn");
+        Click("LG_Btn_OpenBtn");
+        Until(() => Label("LG_Lbl_OpenCount") == "3/4");
+        Click("LG_Btn_OpenBtn");
+        Wait(1f);
+        Assert.Equal("3/4", Label("LG_Lbl_OpenCount"));
+        Assert.Equal(1, Player().LotteryUsed);
+    }
+
+    [Fact]
     public void WithNoDrawsLeftTheDrawIsRefused()
     {
         LoggedInOnce(Guid.NewGuid().ToString("N"));

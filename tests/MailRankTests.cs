@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -93,6 +94,33 @@ public class MailRankTests
         Until(() => Silver() != silver && Active("LG_Spr_MailReward") == null);
         Assert.Equal((int.Parse(silver) + 2000).ToString(), Silver());
         Until(() => Active("LG_Go_FlyMask") == null);
+    }
+
+    [Fact]
+    public void AQuickSecondClaimRunsTheRefusalPathAndNothingThrows()
+    {
+        GameServer.Player p = ToMainMenu();
+        int silver = p.Silver;
+        Click("LG_Btn_MailBtn");
+        Until(() => Active("LG_Go_MailItem(Clone)") != null);
+        Click("LG_Go_MailItem(Clone)");
+        Until(() => Label("LG_Lbl_HeaderLabel") == p.Mails[0].Title);
+        TextWriter err = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            UICamera.Click(Active("LG_Btn_LQJLBtn"));
+            UICamera.Click(Active("LG_Btn_LQJLBtn"));
+            Until(() => log.ToString().Contains("get mail reward error..."));
+            Wait(0.5f);
+        }
+        finally
+        {
+            Console.SetError(err);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(silver + 2000, p.Silver);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ namespace GameServer
     /// <summary>
     /// The game's rules as the client's screens imply them, kept small. Every reply is computed
     /// from the request and the player's state. Success: "code" 200 and "msg" = SuccessText (the
-    /// client's language text 100024); refusal: another code and a readable reason.
+    /// client's language text 100024); refusal: another code, a readable reason and an empty "result".
     /// Reward lists hold six numbers: [0] exp (id 100), [1] silver (id 201), [2] diamonds (id 301),
     /// [3] energy (id 101), [4] an item id, [5] that item's count.
     /// </summary>
@@ -171,7 +171,7 @@ namespace GameServer
 
         public static JsonObject Refuse(int code, string reason)
         {
-            return new JsonObject { ["code"] = code, ["msg"] = reason };
+            return new JsonObject { ["code"] = code, ["msg"] = reason, ["result"] = new JsonObject() };
         }
 
         private static string GetString(JsonObject body, string key)

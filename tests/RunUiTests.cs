@@ -156,6 +156,20 @@ public class RunUiTests
     }
 
     [Fact]
+    public void ARunsScoreOpensTheStagesItReaches()
+    {
+        ToRun();
+        Run.TotalScore = 6000;
+        ToResults();
+        Click("LG_Btn_BackBtn");
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        Click("MainUI/LG_Btn_PlayGame");
+        CheckpointItemInfo[] stages = null;
+        Until(() => Active("LG_Go_CheckpointList") != null && (stages = Active("LG_Go_CheckpointList").GetComponentsInChildren<CheckpointItemInfo>()).Length == 3);
+        Assert.Equal(new[] { ItemState.Change, ItemState.Normal, ItemState.Lock }, stages.Select(s => s.myState));
+    }
+
+    [Fact]
     public void ResultButtonsGoBackUpgradeRestartAndShare()
     {
         ToRun();

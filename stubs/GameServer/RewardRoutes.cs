@@ -9,7 +9,7 @@ namespace GameServer
         /// <summary>
         /// A finished run moves the progress on: runs (task type 1, achievement "First run"), the
         /// best coins (type 2), distance (type 6) and score (type 9) of one run (the client's TaskState), the best score and the event
-        /// tokens collected (the exchange activity).
+        /// tokens collected (the exchange activity). It opens the stages whose score it reaches.
         /// </summary>
         public void RecordRun(Player p, int score, int coins, int distance, int tokens)
         {
@@ -17,6 +17,11 @@ namespace GameServer
             p.Runs++;
             p.Score = Math.Max(p.Score, score);
             p.Collected += tokens;
+            foreach (StageDef s in StageDefs)
+            {
+                if (score >= s.Score)
+                    p.Stages.Add(s.Id);
+            }
             foreach (TaskDef def in AllTasks)
             {
                 int now;

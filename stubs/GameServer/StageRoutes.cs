@@ -7,7 +7,7 @@ namespace GameServer
 {
     public partial class Game
     {
-        /// <summary>A stage: stage 1 is open from the start, the others are unlocked for silver.</summary>
+        /// <summary>A stage: stage 1 is open from the start, the others open by a run's score or for silver.</summary>
         public class StageDef { public int Id; public int Score; public int Silver; }
 
         public static readonly StageDef[] StageDefs =

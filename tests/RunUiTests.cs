@@ -170,6 +170,30 @@ public class RunUiTests
     }
 
     [Fact]
+    public void ARunsRankPointsRaiseTheGroupAndReachTheSecondReward()
+    {
+        ToRun();
+        Run.TotalScore = 10000;
+        ToResults();
+        Click("LG_Btn_BackBtn");
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        Click("LG_Btn_Trophybg");
+        Until(() => Active("InputName") != null);
+        Active("LG_Go_InputName").GetComponent<UIInput>().value = "R" + m_dev.Substring(0, 8);
+        Click("InputName/LG_Btn_OkBtn");
+        Until(() => Active("LG_Go_RankItem(Clone)") != null);
+        Assert.Equal("rank_group_02", Spr("LG_Spr_GroupIcon"));
+        Assert.Equal(Me.RankPoint.ToString(), Label("LG_Labl_GroupScore"));
+        Click("LG_Btn_RewardBtn");
+        Until(() => Active("RankRewardUI") != null);
+        Assert.NotNull(Active("LG_Go_Reward2/LG_Spr_Finish"));
+        int emoney = Me.Emoney;
+        Click("LG_Btn_GetRewardBtn");
+        Until(() => Prompt(100025));
+        Assert.Equal(emoney + 10, Me.Emoney);
+    }
+
+    [Fact]
     public void ResultButtonsGoBackUpgradeRestartAndShare()
     {
         ToRun();

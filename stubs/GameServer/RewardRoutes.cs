@@ -9,7 +9,8 @@ namespace GameServer
         /// <summary>
         /// A finished run moves the progress on: runs (task type 1, achievement "First run"), the
         /// best coins (type 2), distance (type 6) and score (type 9) of one run (the client's TaskState), the best score and the event
-        /// tokens collected (the exchange activity). It opens the stages whose score it reaches.
+        /// tokens collected (the exchange activity). It earns a rank point per 100 score, the group being the thresholds
+        /// reached (RankRewardPoints), and opens the stages whose score it reaches.
         /// </summary>
         public void RecordRun(Player p, int score, int coins, int distance, int tokens)
         {
@@ -17,6 +18,8 @@ namespace GameServer
             p.Runs++;
             p.Score = Math.Max(p.Score, score);
             p.Collected += tokens;
+            p.RankPoint += score / 100;
+            p.RankFloor = Array.FindLastIndex(RankRewardPoints, n => p.RankPoint >= n) + 1;
             foreach (StageDef s in StageDefs)
             {
                 if (score >= s.Score)

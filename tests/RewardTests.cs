@@ -131,7 +131,7 @@ public class RewardTests
         Assert.Equal(0.25f, Active("LG_Spr_MyCollectItemBar").GetComponent<UISprite>().fillAmount);
         Assert.Equal(new[] { "101", "201", "301", "401", "203" }, Enumerable.Range(1, 5).Select(i => Spr(Slot(i).transform, "LG_Spr_GetItemIcon")));
         Assert.Equal(new[] { "x5", "x20000", "x20", "x3", "x50000" }, Enumerable.Range(1, 5).Select(i => Lab(Slot(i).transform, "LG_Lbl_GetItemNum")));
-        Assert.Equal(new[] { "10", "20", "40", "70", "100" }, Enumerable.Range(1, 5).Select(i => Lab(Slot(i).transform, "LG_Lbl_NeedItemNum")));
+        Assert.Equal(new[] { "1", "20", "40", "70", "100" }, Enumerable.Range(1, 5).Select(i => Lab(Slot(i).transform, "LG_Lbl_NeedItemNum")));
         Assert.Equal(new[] { true, false, false, false, false }, Enumerable.Range(1, 5).Select(i => Child(Slot(i).transform, "LG_Spr_Finish").activeSelf));
         Assert.Equal(new[] { false, true, false, false, false }, Enumerable.Range(1, 5).Select(i => Child(Slot(i).transform, "LG_Spr_CanGetReward").activeSelf));
 
@@ -153,7 +153,7 @@ public class RewardTests
     {
         ToMainMenu();
         Me.TutorialStep = 20;
-        Me.Collected = 15;
+        Me.Collected = 1;   // the guide starts from the first token
         ToMainMenu(m_dev);
         Wait(2);
         Until(() => Active("LG_Go_ArowIcon") != null);

@@ -73,7 +73,7 @@ namespace GameServer
 
         public static readonly ExchangeStep[] ExchangeSteps =
         {
-            new ExchangeStep { Step = 1, Num = 10, Rewards = new[] { 0, 0, 0, 5, 0, 0 } },
+            new ExchangeStep { Step = 1, Num = 1, Rewards = new[] { 0, 0, 0, 5, 0, 0 } },
             new ExchangeStep { Step = 2, Num = 20, Rewards = new[] { 0, 20000, 0, 0, 0, 0 } },
             new ExchangeStep { Step = 3, Num = 40, Rewards = new[] { 0, 0, 20, 0, 0, 0 } },
             new ExchangeStep { Step = 4, Num = 70, Rewards = new[] { 0, 0, 0, 0, 401, 3 } },

@@ -225,7 +225,7 @@ public class LoginButtonsTests
     [Fact]
     public void ANewerClientVersionDownloadsWithABarAndHandsOverTheInstall()
     {
-        Server.Version = "1.0.2";
+        Environment.SetEnvironmentVariable("GAME_SERVER_VERSION", "1.0.2");
         try
         {
             Boot();
@@ -236,7 +236,7 @@ public class LoginButtonsTests
         }
         finally
         {
-            Server.Version = "1.0.1";
+            Environment.SetEnvironmentVariable("GAME_SERVER_VERSION", null);
         }
     }
 }

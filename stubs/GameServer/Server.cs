@@ -23,8 +23,11 @@ namespace GameServer
         public const string PackagePath = "/2t1y/LTYY.apk";
         public const string AssetBundlePath = "/2t1y/ResourceBundle.zip";
 
-        /// <summary>The client version the announcement file names; a newer one than the client's makes it download the package.</summary>
-        public string Version = "1.0.1";
+        /// <summary>The client version the announcement file names (the GAME_SERVER_VERSION setting, else the game's own); a newer one than the client's makes it download the package.</summary>
+        public string Version
+        {
+            get { return Environment.GetEnvironmentVariable("GAME_SERVER_VERSION") ?? "1.0.1"; }
+        }
         /// <summary>The asset bundle version the announcement file names (0: none named).</summary>
         public int AssetBundleVer = 1;
         /// <summary>The packed asset bundle served at AssetBundlePath, made at start.</summary>

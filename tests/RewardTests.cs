@@ -120,14 +120,19 @@ public class RewardTests
 
     GameObject Slot(int i) { return Active("LG_Go_GetItem" + i); }
 
-    [Fact]
-    public void ExchangeShowsTheMilestonesAndClaimsTheClaimableOne()
+    void OpenExchangeAtStep1With25Tokens()
     {
         ToMainMenu();
         Me.Collected = 25;
         Me.ExchangeStep = 1;
         Click("LG_Go_UpBtn/LG_Btn_Exchange");
         Until(() => Active("LG_Lbl_MyCollectItemNum") != null && Label("LG_Lbl_MyCollectItemNum") == "25/100");
+    }
+
+    [Fact]
+    public void ExchangeShowsTheMilestonesAndClaimsTheClaimableOne()
+    {
+        OpenExchangeAtStep1With25Tokens();
         Assert.Equal(0.25f, Active("LG_Spr_MyCollectItemBar").GetComponent<UISprite>().fillAmount);
         Assert.Equal(new[] { "101", "201", "301", "401", "203" }, Enumerable.Range(1, 5).Select(i => Spr(Slot(i).transform, "LG_Spr_GetItemIcon")));
         Assert.Equal(new[] { "x5", "x20000", "x20", "x3", "x50000" }, Enumerable.Range(1, 5).Select(i => Lab(Slot(i).transform, "LG_Lbl_GetItemNum")));
@@ -151,11 +156,7 @@ public class RewardTests
     [Fact]
     public void AfterAClaimEachSlotShowsOnlyItsOwnState()
     {
-        ToMainMenu();
-        Me.Collected = 25;
-        Me.ExchangeStep = 1;
-        Click("LG_Go_UpBtn/LG_Btn_Exchange");
-        Until(() => Active("LG_Lbl_MyCollectItemNum") != null && Label("LG_Lbl_MyCollectItemNum") == "25/100");
+        OpenExchangeAtStep1With25Tokens();
         Click("LG_Go_GetItem3");   // the claim names no slot: the server claims step 2
         Until(() => Me.ExchangeStep == 2 && !LoadWaitingView.instance.gameObject.activeSelf);
         Wait(0.5f);

@@ -50,6 +50,15 @@ public class RunUiTests
         Until(() => Active("ResultsUI") != null && !LoadWaitingView.instance.gameObject.activeSelf);
     }
 
+    void RunScoringBackToTheMainMenu(float score)
+    {
+        ToRun();
+        Run.TotalScore = score;
+        ToResults();
+        Click("LG_Btn_BackBtn");
+        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+    }
+
     static StopTaskItemInfo[] Rows(string list) { return Active(list).GetComponentsInChildren<StopTaskItemInfo>(); }
 
     static string Lab(Component c, string name) { return c.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text; }
@@ -160,11 +169,7 @@ public class RunUiTests
     [Fact]
     public void ARunsScoreOpensTheStagesItReaches()
     {
-        ToRun();
-        Run.TotalScore = 6000;
-        ToResults();
-        Click("LG_Btn_BackBtn");
-        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        RunScoringBackToTheMainMenu(6000);
         Click("MainUI/LG_Btn_PlayGame");
         CheckpointItemInfo[] stages = null;
         Until(() => Active("LG_Go_CheckpointList") != null && (stages = Active("LG_Go_CheckpointList").GetComponentsInChildren<CheckpointItemInfo>()).Length == 3);
@@ -174,11 +179,7 @@ public class RunUiTests
     [Fact]
     public void ARunsRankPointsRaiseTheGroupAndReachTheSecondReward()
     {
-        ToRun();
-        Run.TotalScore = 10000;
-        ToResults();
-        Click("LG_Btn_BackBtn");
-        Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
+        RunScoringBackToTheMainMenu(10000);
         Click("LG_Btn_Trophybg");
         Until(() => Active("InputName") != null);
         Active("LG_Go_InputName").GetComponent<UIInput>().value = "R" + m_dev.Substring(0, 8);

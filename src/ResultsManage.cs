@@ -523,8 +523,8 @@ public class ResultsManage : LGSocketMonoBehaviour
 			
 			
 			iExpLevels=0;
-			for(int e=(int)iExp+a.iExp,lv=CommonData.m_PlayerInfo.iLv;e>=int.Parse(LanguageManager.GetInstance().Get(key+lv));lv++,iExpLevels++)
-				e-=int.Parse(LanguageManager.GetInstance().Get(key+lv));
+			for(int e=(int)iExp+a.iExp,lv=CommonData.m_PlayerInfo.iLv,max;e>=(max=int.Parse(LanguageManager.GetInstance().Get(key+lv)));e-=max,lv++)
+				iExpLevels++;
 			// The stored experience is replaced with the server's value before the bar is drawn,
 			// while iExp still holds the old value so the count-up starts from there.
 			CommonData.m_PlayerInfo.iExp=a.iExp_now;

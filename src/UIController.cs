@@ -74,6 +74,9 @@ public class UIController : LGSocketMonoBehaviour
             AppearMain();
             if (CommonData.m_UIKey == 3)
                 AppearController(m_go_RoleUI);
+            // 新手第14步以后，回到主界面时弹出随机礼包
+            else if (PlayerPrefs.GetInt("NowNewGuideKey") >= 14)
+                AppearController(m_go_RangeBuyUI);
             if (CommonFuntion.IsConnectNetwork())
                 UpDataResousce();
         }

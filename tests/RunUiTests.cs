@@ -23,16 +23,22 @@ public class RunUiTests
             Click("CommonPromptUI/LG_Btn_OkBtn");
         PlayToMainMenu();
         if (network)
-        {
-            Click("MainUI/LG_Btn_PlayGame");
-            Until(() => Active("ChangeCheckpointUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
-            Click("ChangeCheckpointUI/LG_Btn_PlayGame");
-            Until(() => Active("ChangeItemUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
-            Click("ChangeItemUI/LG_Btn_PlayGame");
-            Until(() => Application.loadedLevelName == "RunScene");
-        }
+            PlayFromTheMainMenu();
         else
+        {
             Application.LoadLevel("RunScene");
+            Wait(0.5f);
+        }
+    }
+
+    static void PlayFromTheMainMenu()
+    {
+        Click("MainUI/LG_Btn_PlayGame");
+        Until(() => Active("ChangeCheckpointUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Click("ChangeCheckpointUI/LG_Btn_PlayGame");
+        Until(() => Active("ChangeItemUI/LG_Btn_PlayGame") != null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Click("ChangeItemUI/LG_Btn_PlayGame");
+        Until(() => Application.loadedLevelName == "RunScene");
         Wait(0.5f);
     }
 
@@ -221,6 +227,32 @@ public class RunUiTests
         Click("LG_Btn_BackBtn");
         Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
         Assert.False(UIController.instance.m_go_RoleUI.activeSelf);
+        Assert.False(UIController.instance.m_go_RangeBuyUI.activeSelf);
+    }
+
+    [Fact]
+    public void RandomOfferShowsOneOfferAndOkOrBackCloseIt()
+    {
+        m_dev = Guid.NewGuid().ToString("N");
+        Boot(m_dev);
+        PlayToMainMenu();
+        PlayerPrefs.SetInt("NowNewGuideKey", 20);
+        string[] panels = { "LG_Go_PremiumGiftBagUI", "LG_Go_CarLockUI", "LG_Go_RoleLockUI", "LG_Go_RoleUpGradeUI", "LG_Go_BuyMoneyUI", "LG_Go_BuyDiamondUI" };
+        foreach (string button in new[] { "RangeBuyUI/LG_Btn_OkBtn", "RangeBuyUI/LG_Btn_BackBtn" })
+        {
+            PlayFromTheMainMenu();
+            ToResults();
+            Click("LG_Btn_BackBtn");
+            Until(() => panels.Any(p => Active("RangeBuyUI/" + p) != null));
+            Assert.Single(panels, p => Active("RangeBuyUI/" + p) != null);
+            Assert.Null(Active("LG_Go_PremiumGiftBagUI"));
+            Assert.True(UIController.instance.m_go_RangeBuyUI.GetComponent<RangeBuyManage>().isRangeBuy);
+            Assert.True(UIController.instance.m_go_MainUI.activeSelf);
+            Click(button);
+            Assert.False(UIController.instance.m_go_RangeBuyUI.activeSelf);
+            Assert.True(UIController.instance.m_go_MainUI.activeSelf);
+        }
+        Assert.Equal(50, Me.Emoney);
     }
 
     [Fact]

@@ -210,27 +210,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void RandomOfferShowsOneOfferAndOkOrBackCloseIt()
-    {
-        ToMainMenu();
-        GameObject offer = UIController.instance.m_go_RangeBuyUI;
-        string[] panels = { "LG_Go_PremiumGiftBagUI", "LG_Go_CarLockUI", "LG_Go_RoleLockUI", "LG_Go_RoleUpGradeUI", "LG_Go_BuyMoneyUI", "LG_Go_BuyDiamondUI" };
-        CommonData.now_buyUI = UpgradeViewItem.FirstCharge;
-        for (int i = 0; i < 6; i++)
-        {
-            UIController.instance.AppearController(offer);
-            Until(() => panels.Any(p => Child(offer.transform, p).activeSelf));
-            Assert.Single(panels, p => Child(offer.transform, p).activeSelf);
-            Assert.False(Child(offer.transform, "LG_Go_PremiumGiftBagUI").activeSelf);
-            Assert.True(offer.GetComponent<RangeBuyManage>().isRangeBuy);
-            Press(offer, i % 2 == 0 ? "LG_Btn_OkBtn" : "LG_Btn_BackBtn");
-            Assert.False(offer.activeSelf);
-            Assert.True(UIController.instance.m_go_MainUI.activeSelf);
-        }
-        Assert.Equal(50, Me.Emoney);
-    }
-
-    [Fact]
     public void GiftBagListEndingOnAnIdLeavesThatSlotOut()
     {
         ToMainMenu();

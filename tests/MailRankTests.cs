@@ -20,6 +20,7 @@ public class MailRankTests
         Tap("ChangRoleUI/LG_Btn_OkBtn");
         Until(() => CommonPromptUIManage.instance.gameObject.activeSelf);
         Tap("CommonPromptUI/LG_Btn_OkBtn");
+        Until(() => Active("SignInUI/LG_Btn_OkBtn") != null);
         Tap("SignInUI/LG_Btn_OkBtn");
         Until(() => Active("LG_Btn_MailBtn") != null && CommonData.m_MailListData != null);
         return Server.Game.FindPlayer(EngineHost.DeviceId);

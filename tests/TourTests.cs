@@ -71,7 +71,7 @@ public class TourTests
         Arrow();
         Assert.Equal(Text(910005), Guide("left"));
         Click("ChangRoleUI/LG_Btn_OkBtn");
-        Until(() => Key == 1 && Shown("CommonPromptUI/LG_Btn_OkBtn"));
+        Until(() => Key == 1 && Shown("CommonPromptUI/LG_Btn_OkBtn") && Shown("SignInUI/LG_Btn_OkBtn"));
         Click("CommonPromptUI/LG_Btn_OkBtn");
         Click("SignInUI/LG_Btn_OkBtn");
         Until(() => Shown("LG_Btn_Reward") && Shown("LG_Go_ArowIcon"));

@@ -169,8 +169,8 @@ public class LoginManage : LGSocketMonoBehaviour
             }
             else
             {
-                StartCoroutine(GetAnnouncement(url));
-                m_startConnectTime = Time.time;
+                if (m_isStartConnect)
+                    StartCoroutine(GetAnnouncement(url));
                 yield break;
             }
             NetworkHelper.instance.Connect(CommonData.m_loginIP, CommonData.m_loginPort, OnConnect);
@@ -599,8 +599,7 @@ public class LoginManage : LGSocketMonoBehaviour
     {
         if (!CommonData.m_haveConnectBefore && CommonFuntion.IsConnectNetwork())
         {
-            StopCoroutine(GetPlatform());
-            StopCoroutine(GetAnnouncement(string.Empty));
+            StopAllCoroutines();
             StartCoroutine(GetPlatform());
         }
         else if (!CommonFuntion.IsConnectNetwork())

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -37,6 +39,52 @@ public class LoginScreenTests
         }
         Click("LG_Btn_OkBtn");
         Until(() => Active("LG_Btn_PlayGame") != null);
+    }
+
+    [Fact]
+    public void AFailedHostLookupEndsInThePromptToTryAgain()
+    {
+        Server.HostCode = 500;
+        try
+        {
+            Boot();
+            Until(() => Prompt(200012));
+        }
+        finally
+        {
+            Server.HostCode = 200;
+        }
+        Click("LG_Btn_OkBtn");
+        Until(() => Active("LG_Btn_PlayGame") != null);
+    }
+
+    [Fact]
+    public void TryingAgainAfterTenSecondsDropsTheFetchStillWaiting()
+    {
+        Server.Stop();
+        TcpListener slow = new TcpListener(IPAddress.Loopback, Server.HttpPort);
+        slow.Start();
+        TcpClient config, openLog;
+        try
+        {
+            Boot();
+            config = slow.AcceptTcpClient();
+            openLog = slow.AcceptTcpClient();
+            Until(() => Prompt(200012));
+        }
+        finally
+        {
+            slow.Stop();
+            Server.Start();
+        }
+        Click("LG_Btn_OkBtn");
+        Until(() => Active("LG_Btn_PlayGame") != null);
+        Click("AnnouncementUI/LG_Btn_OkBtn");
+        config.Close();
+        openLog.Close();
+        Wait(2);
+        Assert.False(UIController.instance.m_go_AnnouncementUI.activeSelf);
+        Assert.False(Prompt(200012));
     }
 
     [Fact]

@@ -30,6 +30,8 @@ namespace GameServer
         }
         /// <summary>The asset bundle version the announcement file names (0: none named).</summary>
         public int AssetBundleVer = 1;
+        /// <summary>The code the host reply carries (200: the lookup gives the host and port).</summary>
+        public int HostCode = 200;
         /// <summary>The packed asset bundle served at AssetBundlePath, made at start.</summary>
         public readonly byte[] AssetBundleLzma = AssetBundleFile.Pack(AssetBundleFile.Content);
 
@@ -238,7 +240,7 @@ namespace GameServer
         {
             return new JsonObject
             {
-                ["code"] = 200,
+                ["code"] = HostCode,
                 ["msg"] = new JsonObject { ["host"] = "127.0.0.1", ["port"] = SocketPort },
             };
         }

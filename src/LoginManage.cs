@@ -190,14 +190,14 @@ public class LoginManage : LGSocketMonoBehaviour
             int serverversion = 0; int localversion =0;
             for (int i = 0; i < numbers.Length; i++)
             {
-                serverversion *= 10;
+                serverversion *= 100;
                 serverversion += int.Parse(numbers[i]);
             }
 
             numbers = version.Split('.');
             for (int i = 0; i < numbers.Length; i++)
             {
-				localversion *= 10;
+				localversion *= 100;
 				localversion += int.Parse(numbers[i]);
             }
 
@@ -212,6 +212,11 @@ public class LoginManage : LGSocketMonoBehaviour
                     yield return new WaitForSeconds(1f);
                 }
                 yield return www;
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(200012), CommonPromptBtnType.ok);
+                    yield break;
+                }
                 CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(200004), false);
                 //android设备上
                 //文件不存在就创建文件

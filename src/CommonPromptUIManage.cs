@@ -265,6 +265,7 @@ public class CommonPromptUIManage : LGBaseMonoBehaviour {
 
 		//按钮位置摆放
 		m_go_PromptInfo.transform.localPosition = new Vector3 (0, 0, 0);
+		this.action = null;
 		// A single button is centred at x = 0. Its y and z are kept from the prefab.
 		switch (type) {
 		case CommonPromptBtnType.ok:
@@ -357,6 +358,7 @@ public class CommonPromptUIManage : LGBaseMonoBehaviour {
 
 		//按钮位置摆放
 		m_go_PromptInfo.transform.localPosition = new Vector3 (0, 0, 0);
+		this.action = null;
 		// The first type goes on the left at x = -190 and the second on the right at x = +190.
 		// Passing the same type twice leaves that one button on the right.
 		switch (type1) {

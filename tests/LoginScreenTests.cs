@@ -111,6 +111,20 @@ public class LoginScreenTests
         Assert.Equal(1, runs);
         Assert.False(CommonPromptUIManage.instance.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void APromptWithoutAnActionDropsTheOneItReplaces()
+    {
+        Boot(network: false);
+        int runs = 0;
+        CommonPromptUIManage.Show("first", CommonPromptBtnType.ok, () => runs++);
+        CommonPromptUIManage.Show("second", CommonPromptBtnType.ok);
+        Click("LG_Btn_OkBtn");
+        CommonPromptUIManage.Show("third", CommonPromptBtnType.ok, () => runs++);
+        CommonPromptUIManage.Show("fourth", CommonPromptBtnType.back, CommonPromptBtnType.ok);
+        Click("LG_Btn_OkBtn");
+        Assert.Equal(0, runs);
+    }
 }
 
 public class FrameworkRuleTests

@@ -596,11 +596,11 @@ public class CommonPromptUIManage : LGBaseMonoBehaviour {
 				cutImage.Apply ();
 				yield return cutImage;
 				byte[] byt = cutImage.EncodeToPNG ();
+				Destroy (cutImage);
 				string filepath = Application.dataPath + "/StreamingAssets/Screenshot.png";
-				// The directory it checks is under dataPath, but the one it creates and writes to
-				// is under persistentDataPath. The file is then written to
-				// persistentDataPath/!/assets/Screenshot.png.
-				if (!Directory.Exists (Application.dataPath + "!/assets/")) {
+				// The directory it checks, creates and writes to is under persistentDataPath. The
+				// file is then written to persistentDataPath/!/assets/Screenshot.png.
+				if (!Directory.Exists (Application.persistentDataPath + "!/assets/")) {
 						Directory.CreateDirectory (Application.persistentDataPath + "!/assets/");
 				}
 				filepath = Application.persistentDataPath + "!/assets/Screenshot.png";

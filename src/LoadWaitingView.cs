@@ -125,7 +125,7 @@ public class LoadWaitingView : LGBaseMonoBehaviour
     {
         if (instance)
         {
-            instance.CancelInvoke("StartShow");
+            instance.CancelInvoke("DelayShow");
             NGUITools.SetActive(instance.gameObject, false);
         }
     }
@@ -148,9 +148,11 @@ public class LoadWaitingView : LGBaseMonoBehaviour
     {
         if (instance != null)
         {
-            // Blocks input with no text and no spinner. Only the collider is enabled; the mask
-            // keeps whatever visibility it had.
+            // Blocks input with no text and no spinner. The collider sits on the mask, so the
+            // mask is shown with it, and the show time restarts as in StartShow.
             NGUITools.SetActive(instance.gameObject, true);
+            NGUITools.SetActive(instance.m_Go_Mask, true);
+            instance.m_LashtShowTime = Time.time;
             instance.m_boxCollider.enabled = true;
             instance.m_lbl_Word.text = string.Empty;
             NGUITools.SetActive(instance.m_Go_WaitingSprite.gameObject, false);
@@ -161,7 +163,12 @@ public class LoadWaitingView : LGBaseMonoBehaviour
 
     public void Play()
     {
-        Invoke("StartShow", 0.6f);
+        Invoke("DelayShow", 0.6f);
+    }
+
+    void DelayShow()
+    {
+        StartShow(true, string.Empty);
     }
 
     public void OnDestroy()

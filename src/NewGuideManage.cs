@@ -671,7 +671,7 @@ public class NewGuideManage : LGSocketMonoBehaviour
 
 	/// <summary>
 	/// Runs on the server reply to the skip request. The follow-up step query is sent only when
-	/// "msg" equals localized text 100024; on any other reply the waiting view stays open and the
+	/// "msg" equals localized text 100024; on any other reply the waiting view closes and the
 	/// overlay is not closed.
 	/// </summary>
 	private void OnFinishNowNewGuideHandler(Dictionary<string,object> msg)
@@ -681,6 +681,10 @@ public class NewGuideManage : LGSocketMonoBehaviour
 		{
 			var dataParam = new Dictionary<string,object>();
 			SendMessage("user.tutorialHandler.getStep", dataParam, OnGetNowNewGuideHandler);
+		}
+		else
+		{
+			LoadWaitingView.Close ();
 		}
 	}
 

@@ -223,6 +223,18 @@ public class TourTests
     }
 
     [Fact]
+    public void ARefusedSkipClosesTheWaitingView()
+    {
+        AtStep(3);
+        Until(() => Shown("LG_Btn_FinishBtn"));
+        Me.TutorialStep = 20;
+        Click("LG_Btn_FinishBtn");
+        Wait(2);
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+        Assert.True(Shown("LG_Btn_FinishBtn"));
+    }
+
+    [Fact]
     public void APlayerWhoFinishedTheTourSeesNoOverlay()
     {
         AtStep(20);

@@ -726,6 +726,7 @@ public class NewGuideManage : LGSocketMonoBehaviour
 	{
 		if(isPressed)
 		{
+			vect2 = Vector2.zero;
 			if(go.name == "LG_Go_LeftArowIcon")
 			{
 				//长按方向
@@ -801,12 +802,11 @@ public class NewGuideManage : LGSocketMonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps only the latest drag delta, not a running sum, so the release check sees the final
-	/// frame's movement.
+	/// Sums the drag deltas since the press, so the release check sees the whole swipe.
 	/// </summary>
 	private void DragFun(GameObject go,Vector2 delta)
 	{
-		vect2 = delta;
+		vect2 += delta;
 	}
 	#endregion
 

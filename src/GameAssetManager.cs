@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class GameAssetManager : MonoBehaviour
 {
-	public static readonly string PathURL = Application.dataPath + "!/assets/";
+	public static readonly string PathURL = Application.persistentDataPath + "!/assets/";
 
 	public static readonly string FileName = "ResourceBundle.assetbundle";
 

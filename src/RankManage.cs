@@ -120,7 +120,7 @@ public class RankManage : LGSocketMonoBehaviour
 	void GetRankListHandler(Dictionary<string, System.Object> msg)
 	{
 		// A successful reply carries a dictionary under "result". A plain string there is treated
-		// as an error and only logged.
+		// as an error: it is logged and the waiting view closed.
 		if (DictionaryUnity.GetSafeStringValue(msg, "result") == null)
 		{
 			Dictionary<string, System.Object> result = DictionaryUnity.GetSafeDictionaryValue(msg, "result");
@@ -132,8 +132,11 @@ public class RankManage : LGSocketMonoBehaviour
 			
 			// The floor number is appended to the sprite name; for example, floor 3 becomes
 			// rank_group_03.
-			m_spr_GroupIcon.spriteName = "rank_group_0" + mineData.mineData.iFloor.ToString();
-			m_lab_GroupScore.text = mineData.mineData.iPoint.ToString();
+			if(mineData.mineData != null)
+			{
+				m_spr_GroupIcon.spriteName = "rank_group_0" + mineData.mineData.iFloor.ToString();
+				m_lab_GroupScore.text = mineData.mineData.iPoint.ToString();
+			}
 			
 			// With an empty list, neither the self row nor the list rows are refreshed.
 			if(mineData.listRankItems.Count > 0)
@@ -173,13 +176,13 @@ public class RankManage : LGSocketMonoBehaviour
 				m_go_RankItemList.GetComponent<UIGrid>().Reposition();
 				m_go_RankItemList.GetComponent<UIScrollView>().ResetPosition();
 			}
-			// The waiting view is closed only on the success path.
 			LoadWaitingView.Close();
 			
 		}
 		else
 		{
 			Debug.Log(DictionaryUnity.GetSafeStringValue(msg, "result"));
+			LoadWaitingView.Close();
 		}
 	}
 	

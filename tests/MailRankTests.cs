@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -190,6 +191,22 @@ public class MailRankTests
         Tap("CommonPromptUI/LG_Btn_OkBtn");
         Click("LG_Btn_GetRewardBtn");
         Until(() => Prompt(100041));
+    }
+
+    [Fact]
+    public void ARankListWithoutOwnDataOrWithAnErrorClosesTheWaitingView()
+    {
+        ToMainMenu();
+        GameObject rank = UIController.instance.m_go_Rank;
+        Wait(1);
+        CommonData.rankData = null;
+        UIController.instance.AppearController(rank);   // no leaderboard name yet: the reply has no own data
+        Until(() => CommonData.rankData != null);
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+        LoadWaitingView.Show();
+        typeof(RankManage).GetMethod("GetRankListHandler", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(rank.GetComponent<RankManage>(), new object[] { new Dictionary<string, object> { ["code"] = 500, ["result"] = "The leaderboard is not available." } });
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 
     [Fact]

@@ -124,6 +124,7 @@ public class RankRewardUIManage : LGSocketMonoBehaviour {
 		}
 		else
 		{
+			LoadWaitingView.Close();
 			CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100041), CommonPromptBtnType.ok);
 		}
 	}

@@ -191,6 +191,7 @@ public class MailRankTests
         Tap("CommonPromptUI/LG_Btn_OkBtn");
         Click("LG_Btn_GetRewardBtn");
         Until(() => Prompt(100041));
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 
     [Fact]

@@ -137,8 +137,8 @@ public class RewardItemInfo : LGBaseMonoBehaviour {
         }
         if (data.listRewards[4] > 0)
         {
-            // Uses the text built so far as the format, with slots 4 and 5 as its arguments.
-            str_reward = string.Format(str_schedule, data.listRewards[4], data.listRewards[5]);
+            // Slot 4 is the item id, named by language key 300000 + id, and slot 5 its count.
+            str_reward = string.Format("{0} x{1}", LanguageManager.GetInstance().Get(300000 + data.listRewards[4]), data.listRewards[5]);
             str_schedule += str_reward;
         }
         m_lab_RewardNum.text = str_schedule;
@@ -217,8 +217,8 @@ public class RewardItemInfo : LGBaseMonoBehaviour {
         }
         if (data.listRewards[4] > 0)
         {
-            // As in the task overload, the text built so far acts as the format for slots 4 and 5.
-            str_reward = string.Format(str_schedule, data.listRewards[4], data.listRewards[5]);
+            // As in the task overload, slot 4 names the item and slot 5 gives its count.
+            str_reward = string.Format("{0} x{1}", LanguageManager.GetInstance().Get(300000 + data.listRewards[4]), data.listRewards[5]);
             str_schedule += str_reward;
         }
         m_lab_RewardNum.text = str_schedule;

@@ -118,6 +118,18 @@ public class RewardTests
         Until(() => Prompt(100018) && !CommonFuntion.isShareing);
     }
 
+    [Fact]
+    public void ATaskOrAchievementRowNamesItsItemReward()
+    {
+        ToMainMenu();
+        OpenRewards();
+        RewardItemInfo row = Rows("LG_Go_TaskItemList")[0];
+        row.Init(new LGTaskItemInfoData(new Dictionary<string, object> { ["aim"] = 1, ["rewards"] = new List<object> { 0, 0, 0, 0, 401, 3 } }));
+        Assert.Equal("Magnet x3", Lab(row, "LG_Lbl_ItemRewardNum"));
+        row.Init(new LGAchieveItemInfoData(new Dictionary<string, object> { ["aim"] = 1, ["rewards"] = new List<object> { 0, 0, 0, 0, 402, 2 } }));
+        Assert.Equal("Sprint x2", Lab(row, "LG_Lbl_ItemRewardNum"));
+    }
+
     GameObject Slot(int i) { return Active("LG_Go_GetItem" + i); }
 
     void OpenExchangeAtStep1With25Tokens()

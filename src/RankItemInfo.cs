@@ -66,7 +66,7 @@ public class RankItemInfo : LGBaseMonoBehaviour
 	
 	public void ChangeHead(string str)
 	{
-		m_go_head.GetComponent<UISprite>().name = str;
+		m_go_head.GetComponent<UISprite>().spriteName = str;
 	}
 	
 	public void ChangeName(string str)
@@ -176,6 +176,7 @@ public class RankItemInfo : LGBaseMonoBehaviour
 	public void Init(LGMyRankItemData data)
 	{
 		myData = data;
+		itemData = null;
 		ChangeName(data.strName);
 		ChangeNum(data.iScore);
 		ChangeRank(data.iRank);

@@ -152,7 +152,7 @@ public class RankManage : LGSocketMonoBehaviour
 				foreach(var variable in mineData.listRankItems)
 				{
 					// Rows are created only when the reply has more entries than existing rows.
-					// Surplus old rows keep their previous content.
+					// Surplus old rows are destroyed after this loop.
 					if(i > list_rank.Count - 1)
 					{
 						GameObject go_Rankprant = NGUITools.AddChild(m_go_RankItemList, m_go_RankItemPrant) as GameObject;
@@ -169,6 +169,11 @@ public class RankManage : LGSocketMonoBehaviour
 					}
 					
 					++i;
+				}
+				while(list_rank.Count > i)
+				{
+					Destroy(list_rank[i]);
+					list_rank.RemoveAt(i);
 				}
 				
 				// The grid must be repositioned after rows are added, and then the scroll view

@@ -367,10 +367,10 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		CommonData.m_TaskList = new LGTaskListData(DictionaryUnity.GetSafeDictionaryValue(msg, "result"));
 		
-		// If the list is empty, taskCount keeps its previous value.
+		// An empty list leaves taskCount at 0.
+		taskCount = 0;
 		if(CommonData.m_TaskList.listTaskItems.Count > 0)
 		{
-			taskCount = 0;
 			int taskItemCount = 0;						
 			foreach(LGTaskItemInfoData item in CommonData.m_TaskList.listTaskItems)
 			{
@@ -477,9 +477,9 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		LGAchieveListData AchievementData = new LGAchieveListData(msg);
 
+		achieveCount = 0;
 		if(AchievementData.listAchieveItems.Count > 0)
 		{
-			achieveCount = 0;
 			int achieveItemCount = 0;						
 			foreach(LGAchieveItemInfoData item in AchievementData.listAchieveItems)
 			{

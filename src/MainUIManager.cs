@@ -804,7 +804,7 @@ public class MainUIManager : LGSocketMonoBehaviour
         {
            
             LoadWaitingView.Close();
-            // An empty list leaves the unread badge in whatever state it was already in.
+            // An empty list hides the unread badge.
             if (CommonData.m_MailListData.listMailItems.Count > 0)
             {
                
@@ -828,6 +828,10 @@ public class MainUIManager : LGSocketMonoBehaviour
                 {
                     NGUITools.SetActive(m_go_MailNum, false);
                 }
+            }
+            else
+            {
+                NGUITools.SetActive(m_go_MailNum, false);
             }
         }
     }
@@ -854,6 +858,10 @@ public class MainUIManager : LGSocketMonoBehaviour
             {
                 NGUITools.SetActive(m_go_MailNum, false);
             }
+        }
+        else if (CommonData.m_MailListData != null)
+        {
+            NGUITools.SetActive(m_go_MailNum, false);
         }
     }
     #endregion

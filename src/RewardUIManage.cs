@@ -601,7 +601,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	private RewardItemInfo desGameObject;
 	private void OnGetTaskRewardHandler(Dictionary<string, object> msg)
 	{
-		if(msg!=null)
+		if(DictionaryUnity.GetSafeStringValue(msg, "msg") == LanguageManager.GetInstance().Get(100024))
 		{
 			if(menu == 1)
 			{

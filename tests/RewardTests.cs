@@ -80,6 +80,21 @@ public class RewardTests
     }
 
     [Fact]
+    public void ARefusedSecondClaimCountsNoSecondReward()
+    {
+        ToMainMenu();
+        UpgradeInTheShop();
+        OpenRewards();
+        GameObject claim = Child(Rows("LG_Go_TaskItemList").First(r => r.itemData.iId == 4), "LG_Btn_FinishBtn");
+        UICamera.Click(claim);
+        UICamera.Click(claim);
+        Until(() => Label("LG_Lbl_MoneyNum") == "5800" && Rows("LG_Go_TaskItemList").Length == 4);
+        Wait(1);
+        Assert.NotNull(Active("LG_Lbl_AchieveNum"));
+        Assert.Equal("1", Label("LG_Lbl_AchieveNum"));
+    }
+
+    [Fact]
     public void TheFinishedCountLightsTheMilestonesReachedAndPicksTheirBonus()
     {
         ToMainMenu();

@@ -120,7 +120,7 @@ public class RankManage : LGSocketMonoBehaviour
 	void GetRankListHandler(Dictionary<string, System.Object> msg)
 	{
 		// A successful reply carries a dictionary under "result". A plain string there is treated
-		// as an error and only logged.
+		// as an error: it is logged and the waiting view closed.
 		if (DictionaryUnity.GetSafeStringValue(msg, "result") == null)
 		{
 			Dictionary<string, System.Object> result = DictionaryUnity.GetSafeDictionaryValue(msg, "result");
@@ -132,8 +132,11 @@ public class RankManage : LGSocketMonoBehaviour
 			
 			// The floor number is appended to the sprite name; for example, floor 3 becomes
 			// rank_group_03.
-			m_spr_GroupIcon.spriteName = "rank_group_0" + mineData.mineData.iFloor.ToString();
-			m_lab_GroupScore.text = mineData.mineData.iPoint.ToString();
+			if(mineData.mineData != null)
+			{
+				m_spr_GroupIcon.spriteName = "rank_group_0" + mineData.mineData.iFloor.ToString();
+				m_lab_GroupScore.text = mineData.mineData.iPoint.ToString();
+			}
 			
 			// With an empty list, neither the self row nor the list rows are refreshed.
 			if(mineData.listRankItems.Count > 0)
@@ -149,7 +152,7 @@ public class RankManage : LGSocketMonoBehaviour
 				foreach(var variable in mineData.listRankItems)
 				{
 					// Rows are created only when the reply has more entries than existing rows.
-					// Surplus old rows keep their previous content.
+					// Surplus old rows are destroyed after this loop.
 					if(i > list_rank.Count - 1)
 					{
 						GameObject go_Rankprant = NGUITools.AddChild(m_go_RankItemList, m_go_RankItemPrant) as GameObject;
@@ -167,19 +170,24 @@ public class RankManage : LGSocketMonoBehaviour
 					
 					++i;
 				}
+				while(list_rank.Count > i)
+				{
+					Destroy(list_rank[i]);
+					list_rank.RemoveAt(i);
+				}
 				
 				// The grid must be repositioned after rows are added, and then the scroll view
 				// reset to the top.
 				m_go_RankItemList.GetComponent<UIGrid>().Reposition();
 				m_go_RankItemList.GetComponent<UIScrollView>().ResetPosition();
 			}
-			// The waiting view is closed only on the success path.
 			LoadWaitingView.Close();
 			
 		}
 		else
 		{
 			Debug.Log(DictionaryUnity.GetSafeStringValue(msg, "result"));
+			LoadWaitingView.Close();
 		}
 	}
 	

@@ -80,6 +80,21 @@ public class RewardTests
     }
 
     [Fact]
+    public void ARefusedSecondClaimCountsNoSecondReward()
+    {
+        ToMainMenu();
+        UpgradeInTheShop();
+        OpenRewards();
+        GameObject claim = Child(Rows("LG_Go_TaskItemList").First(r => r.itemData.iId == 4), "LG_Btn_FinishBtn");
+        UICamera.Click(claim);
+        UICamera.Click(claim);
+        Until(() => Label("LG_Lbl_MoneyNum") == "5800" && Rows("LG_Go_TaskItemList").Length == 4);
+        Wait(1);
+        Assert.NotNull(Active("LG_Lbl_AchieveNum"));
+        Assert.Equal("1", Label("LG_Lbl_AchieveNum"));
+    }
+
+    [Fact]
     public void TheFinishedCountLightsTheMilestonesReachedAndPicksTheirBonus()
     {
         ToMainMenu();
@@ -116,6 +131,18 @@ public class RewardTests
         CommonFuntion.isShareing = true;
         CommonFuntion.iShareResult = -1;
         Until(() => Prompt(100018) && !CommonFuntion.isShareing);
+    }
+
+    [Fact]
+    public void ATaskOrAchievementRowNamesItsItemReward()
+    {
+        ToMainMenu();
+        OpenRewards();
+        RewardItemInfo row = Rows("LG_Go_TaskItemList")[0];
+        row.Init(new LGTaskItemInfoData(new Dictionary<string, object> { ["aim"] = 1, ["rewards"] = new List<object> { 0, 0, 0, 0, 401, 3 } }));
+        Assert.Equal("Magnet x3", Lab(row, "LG_Lbl_ItemRewardNum"));
+        row.Init(new LGAchieveItemInfoData(new Dictionary<string, object> { ["aim"] = 1, ["rewards"] = new List<object> { 0, 0, 0, 0, 402, 2 } }));
+        Assert.Equal("Sprint x2", Lab(row, "LG_Lbl_ItemRewardNum"));
     }
 
     GameObject Slot(int i) { return Active("LG_Go_GetItem" + i); }

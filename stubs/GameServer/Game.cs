@@ -90,6 +90,9 @@ namespace GameServer
         /// <summary>The time the server goes by (tests may replace it).</summary>
         public Func<DateTime> Now = delegate() { return DateTime.Now; };
 
+        /// <summary>Routes the server refuses, as a busy server would (tests may fill it).</summary>
+        public readonly HashSet<string> Refused = new HashSet<string>();
+
         public Player FindPlayer(string devId)
         {
             lock (m_lock)
@@ -112,6 +115,8 @@ namespace GameServer
                     return lottery;
                 if (session.Player == null)
                     return Refuse(500, "Not logged in: enter the game first.");
+                if (Refused.Contains(route))
+                    return Refuse(500, "The server is busy, try again later.");
                 Player p = session.Player;
                 RefreshAction(p);
                 JsonObject stage = StageRoute(p, route, body);

@@ -321,6 +321,7 @@ public class CarUIManage : LGSocketMonoBehaviour
             }
             else if (info_temp.myData.iCost_Emoney > CommonData.m_PlayerInfo.iEmoney)
             {
+                LoadWaitingView.Close();
                 UIController.instance.m_go_Shop.GetComponent<ShopManage>().menu = ShopMenuChange.Diamond;
                 CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100042), CommonPromptBtnType.back, CommonPromptBtnType.gotobtn, OnGotoBuyMoneyAction);
             }
@@ -380,6 +381,7 @@ public class CarUIManage : LGSocketMonoBehaviour
         else
         {
             // A failed unlock still continues the guide when the prompt closes.
+            LoadWaitingView.Close();
             CommonPromptUIManage.Show(strMsg, CommonPromptBtnType.ok, CountiueGuide);
         }
     }
@@ -835,12 +837,11 @@ public class CarUIManage : LGSocketMonoBehaviour
             // list at x = -600.
             m_go_CarList.transform.localPosition = new Vector3(-1 * iDum * count, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
         }
-        else
+        else if (CommonData.m_CarList.listCarItems.Count > 0)
         {
             if (isStartPosition)
             {
-                // This branch reads the first list entry, so it expects at least one mount in the
-                // reply.
+                // This branch reads the first list entry; a reply with no mount skips it above.
                 Debug.Log("@@@@CommonData.m_CarList.listCarItems[0] = "+ CommonData.m_CarList.listCarItems[0]);
                 m_go_CarList.transform.localPosition = new Vector3(0, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
                 SetCarNature(CommonData.m_CarList.listCarItems[0]);

@@ -60,14 +60,13 @@ public class RoleItemInfo : LGSocketMonoBehaviour
 	public void Set3DModel(GameObject model)
 	{
 		m_go_3D = model;
-		m_animationManager = model.GetComponent<RoleAnimationManager>();
+		m_animationManager = model != null ? model.GetComponent<RoleAnimationManager>() : null;
 		if(m_go_3D != null)
 		{
 			// The model's resting pose is turned 180 degrees around the vertical axis.
 			start_rotation = Quaternion.Euler(new Vector3(0,-180,0));
+			ResetRotation();
 		}
-		
-		ResetRotation();
 	}
 	
 	public void RoleRightFun()
@@ -167,7 +166,7 @@ public class RoleItemInfo : LGSocketMonoBehaviour
 				NGUITools.SetActive(m_go_NoOpen,true);
 			}
 			
-			m_spr_LockIcon.spriteName = "role_02_lock";
+			m_spr_LockIcon.spriteName = "role_0" + info.iType.ToString() + "_lock";
 		}
 		else
 		{
@@ -220,7 +219,7 @@ public class RoleItemInfo : LGSocketMonoBehaviour
 		else
 		{
 			//没有3D图片的
-			if(id != 3)
+			if(m_go_3D == null)
 			{
 				NGUITools.SetActive(m_go_RoleIcon,true);
 				m_spr_RoleIcon.spriteName = "role_0" + myinfo.iType.ToString();

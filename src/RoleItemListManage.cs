@@ -397,12 +397,10 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 			}
 			LoadWaitingView.Close ();
 		} else {
-			// Any reply other than the success text resends the same request with the same
-			// handler, so a server that keeps failing keeps it looping and the waiting view opened
-			// in ShowFashionFun stays up.
-			Dictionary<string,object> socket = new Dictionary<string, object>();
-			socket ["type"] = CommonData.m_CurrentSelectCharacter.iType;
-			SendMessage ("entity.clothesHandler.getInfo", socket, OnGetFashionListHandler);
+			// Any reply other than the success text closes the waiting view opened in
+			// ShowFashionFun and shows the server's text.
+			LoadWaitingView.Close ();
+			CommonPromptUIManage.Show (str, CommonPromptBtnType.ok);
 		}
 	}
 	/// <summary>
@@ -608,11 +606,13 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 					obj.transform.localScale = go.transform.localScale;
 					obj.transform.localRotation = go.transform.localRotation;
 					m_list_role1.Add (obj);
+					if (go_result == go)
+						go_result = obj;
 				}
 			}
 			// When no model matches the current iTex, the first clone is returned instead. When a
-			// match exists, the source model from m_list_3D is returned, not its clone. Types
-			// other than 1, 5 and 6 get no model and return null.
+			// match exists, its clone is returned. Types other than 1, 5 and 6 get no model and
+			// return null.
 			if (!result) {
 				if (m_list_role1.Count > 0) {
 					return m_list_role1 [0];
@@ -633,6 +633,8 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 					obj.transform.localScale = go.transform.localScale;
 					obj.transform.localRotation = go.transform.localRotation;
 					m_list_role5.Add (obj);
+					if (go_result == go)
+						go_result = obj;
 				}
 			}
 			if (!result) {
@@ -655,6 +657,8 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 					obj.transform.localScale = go.transform.localScale;
 					obj.transform.localRotation = go.transform.localRotation;
 					m_list_role6.Add (obj);
+					if (go_result == go)
+						go_result = obj;
 				}
 			}
 			if (!result) {

@@ -70,9 +70,9 @@ public class ShopManage : LGSocketMonoBehaviour
             case 2:
                 return ShopMenuChange.Money;
             case 3:
-                return ShopMenuChange.Item;
-            case 4:
                 return ShopMenuChange.Diamond;
+            case 4:
+                return ShopMenuChange.Item;
             default:
                 return ShopMenuChange.Item;
         }
@@ -684,7 +684,7 @@ public class ShopManage : LGSocketMonoBehaviour
         }
         else
         {
-            // The waiting view is left open on this path.
+            LoadWaitingView.Close();
             CommonPromptUIManage.Show(flag, CommonPromptBtnType.ok);
         }
     }
@@ -707,11 +707,16 @@ public class ShopManage : LGSocketMonoBehaviour
             }
             else
             {
+                LoadWaitingView.Close();
                 isResetMoneyData = true;
                 menu = ShopMenuChange.Money;
                 isResetPosition = true;
                 CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100044), CommonPromptBtnType.back, CommonPromptBtnType.gotobtn, OnGotoBuyMoneyAction);
             }
+        }
+        else
+        {
+            LoadWaitingView.Close();
         }
     }
 
@@ -737,6 +742,7 @@ public class ShopManage : LGSocketMonoBehaviour
         }
         else
         {
+            LoadWaitingView.Close();
             CommonPromptUIManage.Show(string.Format(LanguageManager.GetInstance().Get(100039), buyitem_info.str_itemName), CommonPromptBtnType.ok);
         }
     }
@@ -761,6 +767,7 @@ public class ShopManage : LGSocketMonoBehaviour
         }
         else
         {
+            LoadWaitingView.Close();
             CommonPromptUIManage.Show(flag, CommonPromptBtnType.ok);
         }
     }

@@ -316,7 +316,8 @@ public class LuckyDrawManage : LGSocketMonoBehaviour
 	
 	private void PressMoveFun(GameObject go, bool isPressed){
 		if(isPressed){
-			
+			// A new touch starts with no drag, so a plain tap pages nothing.
+			vect2 = Vector2.zero;
 		}else{
 			// Swipe left (negative last drag delta) goes to the next page, bounded by the last
 			// puzzle; swipe right goes back, bounded by page 0.
@@ -374,6 +375,7 @@ public class LuckyDrawManage : LGSocketMonoBehaviour
 		cutImage.Apply();
 		yield return cutImage;
 		var byt = cutImage.EncodeToPNG();
+		Destroy(cutImage);
 		string filepath = Application.dataPath+"/StreamingAssets/Screenshot.png";
 		if (!Directory.Exists(Application.persistentDataPath + "!/assets/")) {
 			Directory.CreateDirectory(Application.persistentDataPath + "!/assets/");

@@ -159,8 +159,8 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 				isShowArow = false;
 				NewGuideManage.Close();
 			}
-			// Energy is taken off locally before the server confirms the run; the start reply does
-			// not restore it on failure.
+			// Energy is taken off locally before the server confirms the run; the start reply gives
+			// it back on failure.
 			CommonData.m_PlayerInfo.iAction--;
             m_go_Energy.animation.Play();
             b_playGame = true;
@@ -228,6 +228,7 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 		string sJson = DictionaryUnity.GetSafeStringValue(msg, "msg");
         if (DictionaryUnity.GetSafeIntValue(msg, "code") == 2005)
         {
+            CommonData.m_PlayerInfo.iAction++;
             CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100059)
             , CommonPromptBtnType.ok);
         }
@@ -263,6 +264,10 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 				CommonData.m_startGameBuffItemList.UseAllItemOnceConfirm(CommonData.m_selectBuffItemList);
 			}
             m_lab_EnergyNum.text = CommonData.m_PlayerInfo.iAction.ToString();
+        }
+        else
+        {
+            CommonData.m_PlayerInfo.iAction++;
         }
 	}
 	#endregion
@@ -405,8 +410,8 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 				foreach (LGBuyItemData item in data.listResults)
 				{
 					// Reuses existing item widgets and creates new ones from the prefab only when
-					// the server sends more items than are on screen; extra old widgets are left
-					// as they were.
+					// the server sends more items than are on screen; extra old widgets are hidden
+					// below.
 					if (n > m_list_Item.Count - 1)
 					{
 						GameObject go = NGUITools.AddChild(m_go_ChangeItemList,m_go_ChangeItemPrant);
@@ -417,6 +422,7 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 					}
 					else
 					{
+						NGUITools.SetActive(m_list_Item[n].gameObject, true);
 						m_list_Item[n].Init(item);
 					}
 					n++;
@@ -426,6 +432,9 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 				{
 				}
 			}
+			// Widgets past the server's list are hidden, so no stale item stays on offer.
+			for (int i = data.listResults.Count; i < m_list_Item.Count; i++)
+				NGUITools.SetActive(m_list_Item[i].gameObject, false);
 	        LoadWaitingView.Close();
 
 			if (UnityEngine.PlayerPrefs.GetInt("NowNewGuideKey") == 1 && isShowArow)
@@ -521,6 +530,7 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
         }
         else
         {
+            CommonPromptUIManage.Show(_result, CommonPromptBtnType.ok);
         }
 	}
 	#endregion

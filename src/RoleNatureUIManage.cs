@@ -182,9 +182,8 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
 	{
 		if(!CommonData.m_CurrentSelectCharacter.isLock)
 		{
-			// Uses <=, so a balance exactly equal to the cost is sent to the shop instead of
-			// upgrading.
-			if(CommonData.m_PlayerInfo.iSilver <= iNeedNum)
+			// A balance exactly equal to the cost upgrades; only a smaller one is sent to the shop.
+			if(CommonData.m_PlayerInfo.iSilver < iNeedNum)
 			{
                 UIController.instance.m_go_Shop.GetComponent<ShopManage>().menu = ShopMenuChange.Money;
                 CommonPromptUIManage.Show( LanguageManager.GetInstance().Get (100044), CommonPromptBtnType.back, CommonPromptBtnType.gotobtn, OnGotoBuyMoneyAction);

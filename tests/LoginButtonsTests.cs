@@ -116,8 +116,11 @@ public class LoginButtonsTests
         Assert.NotNull(Active("LG_Go_PuzzleOne" + page + "/LG_Spr_PuzzleDebris" + chip));
         Wait(0.5f);
         Assert.Equal(-960f * page, Active("LG_Go_PuzzleList").transform.localPosition.x, 1);
-        int next = page < 6 ? page + 1 : page - 1;
-        UICamera.Drag(Active("LG_Go_PuzzleOne" + page), new Vector2(page < 6 ? -30 : 30, 0));
+        int next = page < 5 ? page + 1 : page - 1;
+        UICamera.Drag(Active("LG_Go_PuzzleOne" + page), new Vector2(page < 5 ? -30 : 30, 0));
+        Wait(0.5f);
+        Assert.Equal(-960f * next, Active("LG_Go_PuzzleList").transform.localPosition.x, 1);
+        UICamera.Click(Active("LG_Go_PuzzleOne" + next));     // a plain tap after the swipe pages nothing
         Wait(0.5f);
         Assert.Equal(-960f * next, Active("LG_Go_PuzzleList").transform.localPosition.x, 1);
 

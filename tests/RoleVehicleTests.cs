@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Game = GameServer.Game;
 using OwnedVehicle = GameServer.OwnedVehicle;
@@ -224,6 +225,75 @@ public class RoleVehicleTests
         Until(() => p.Vehicles.ContainsKey(1));
         Assert.Equal(0, p.Emoney);
         Assert.False(Prompt(100042));
+    }
+
+    [Fact]
+    public void AFailedVehicleListOrUnlockClosesTheWaitingView()
+    {
+        Player p = ToMainMenu(5);
+        TextWriter err = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        Server.Game.Refused.Add("entity.vehicleHandler.getList");
+        try
+        {
+            Click("LG_Btn_CarBtn");         // no vehicle in use or chosen, and the list fails
+            Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
+            Wait(0.5f);
+        }
+        finally
+        {
+            Server.Game.Refused.Clear();
+            Console.SetError(err);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Click("CommonPromptUI/LG_Btn_OkBtn");
+        Click("RoleUI/LG_Btn_BackBtn");
+        Until(() => !UIController.instance.m_go_RoleUI.activeSelf);
+
+        p.Emoney = 10;
+        Refresh(p);
+        OpenVehicles();
+        Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
+        Assert.True(Prompt(100042));
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+        Click("CommonPromptUI/LG_Btn_BackBtn");
+        p.Emoney = 50;
+        Refresh(p);
+        p.Emoney = 0;                       // spent elsewhere: the server refuses
+        Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
+        Until(() => Label("LG_Lbl_PromptInfo") == "Not enough diamonds.");
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheRoleSlotHoldsItsOwnModelAndShowsItUnlocked()
+    {
+        ToMainMenu();
+        RoleItemInfo slot = RoleList().list_RoleItem[0];
+        Assert.DoesNotContain(RoleList().m_list_3D, m => m.activeSelf);     // it shows its copy, not the template
+        slot.SetLock(false);
+        Assert.True(slot.m_go_3D.activeSelf);
+        slot.Set3DModel(null);
+        slot.SetLock(false);
+        Assert.NotNull(Active("LG_Go_RoleItem(Clone)/LG_Spr_RoleIcon"));
+    }
+
+    [Fact]
+    public void AFailedOutfitListSaysWhyAndClosesTheWaitingView()
+    {
+        ToMainMenu();
+        Server.Game.Refused.Add("entity.clothesHandler.getInfo");
+        try
+        {
+            Click("LG_Btn_FashionBtn");
+            Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
+        }
+        finally
+        {
+            Server.Game.Refused.Clear();
+        }
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 
     [Fact]

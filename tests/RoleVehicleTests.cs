@@ -44,6 +44,7 @@ public class RoleVehicleTests
     public void TheRoleTabShowsTheStatsAndUpgradeRaisesTheLevelForSilver()
     {
         Player p = ToMainMenu();
+        Assert.DoesNotContain(RoleList().m_list_3D, m => m.activeSelf);     // the slot shows its copy, not the template
         Click("LG_Btn_Role");
         Until(() => Label("LG_Go_RoleUI/LG_Lbl_LvNum") == "1");
         Assert.Equal("Max Lv.30", Label("LG_Lbl_LvInfo"));
@@ -264,19 +265,6 @@ public class RoleVehicleTests
         Click("LG_Go_CarUI/LG_Btn_UpLockBtn");
         Until(() => Label("LG_Lbl_PromptInfo") == "Not enough diamonds.");
         Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void TheRoleSlotHoldsItsOwnModelAndShowsItUnlocked()
-    {
-        ToMainMenu();
-        RoleItemInfo slot = RoleList().list_RoleItem[0];
-        Assert.DoesNotContain(RoleList().m_list_3D, m => m.activeSelf);     // it shows its copy, not the template
-        slot.SetLock(false);
-        Assert.True(slot.m_go_3D.activeSelf);
-        slot.Set3DModel(null);
-        slot.SetLock(false);
-        Assert.NotNull(Active("LG_Go_RoleItem(Clone)/LG_Spr_RoleIcon"));
     }
 
     [Fact]

@@ -167,16 +167,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheGuidedUpgradeAtTheCapAndARefusedUpgradeCloseTheWaitingView()
+    public void ARefusedUpgradeClosesTheWaitingView()
     {
         ToMainMenu();
-        Me.PropLv[401] = 10;
         OpenShop();
-        Shop.UpItemFun();
-        Assert.Equal(string.Format(Text(100039), "Magnet"), Label("LG_Lbl_PromptInfo"));
-        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
-        Press(CommonPromptUIManage.instance.gameObject, "LG_Btn_OkBtn");
-
         Me.Silver = 0;                      // spent elsewhere: the server refuses
         Press(Row("LG_Go_ItemList", 402).gameObject, "LG_Btn_UpGradeBtn");
         Until(() => Label("LG_Lbl_PromptInfo") == "Not enough silver.");

@@ -53,6 +53,7 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 	private GameObject m_go_NowRoleSkillInfo;
 	private UILabel m_lab_NowRoleSkillInfo;
 	private FashionInfo now_info;
+	private int m_fashionResend = 0;	// resends made after a failed outfit list
 	private GameObject m_go_CollectItem;
 	private GameObject m_go_CollectItemIcon;
 	private UISprite m_spr_CollectItemIcon;
@@ -395,10 +396,17 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 			} else {
 				ChangeFashionFun (now_info);
 			}
+			m_fashionResend = 0;
 			LoadWaitingView.Close ();
+		} else if (m_fashionResend++ < 1) {
+			// A reply other than the success text resends the same request once with the same
+			// handler; a second failure closes the waiting view opened in ShowFashionFun and shows
+			// the server's text.
+			Dictionary<string,object> socket = new Dictionary<string, object>();
+			socket ["type"] = CommonData.m_CurrentSelectCharacter.iType;
+			SendMessage ("entity.clothesHandler.getInfo", socket, OnGetFashionListHandler);
 		} else {
-			// Any reply other than the success text closes the waiting view opened in
-			// ShowFashionFun and shows the server's text.
+			m_fashionResend = 0;
 			LoadWaitingView.Close ();
 			CommonPromptUIManage.Show (str, CommonPromptBtnType.ok);
 		}

@@ -295,6 +295,9 @@ public class ResurrectionUIManage : LGSocketMonoBehaviour {
 			PlayGameUIManage.instance.CloseResurrectionUIFun();
 			LoadWaitingView.Close();
 		} else {
+			// A refused finish is shown, and its OK points the guide at Yes again.
+			LoadWaitingView.Close ();
+			CommonPromptUIManage.Show (strMsg, CommonPromptBtnType.ok, CountiueGuide);
 		}
 	}
 

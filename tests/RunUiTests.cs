@@ -153,6 +153,21 @@ public class RunUiTests
     }
 
     [Fact]
+    public void AtTutorialStepFiveARefusedFreeReviveSaysWhyAndPointsAtYesAgain()
+    {
+        ToRun();
+        Me.TutorialStep = GameServer.Game.TourLastStep;   // the server's tour is over: its finish is refused
+        PlayerPrefs.SetInt("NowNewGuideKey", 5);
+        Die();
+        Click("LG_Btn_YesUse");
+        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null && Label("CommonPromptUI/LG_Lbl_PromptInfo") == "The tour is already over.");
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+        Click("CommonPromptUI/LG_Btn_OkBtn");
+        Assert.Equal(Text(900021), Label("LG_Go_LeftPromptWin/LG_Lbl_LeftPromptInfo"));
+        Assert.NotNull(Active("LG_Go_ArowIcon"));
+    }
+
+    [Fact]
     public void ResultsCountUpAndTheServerCreditsSilverAndExpWithALevelUp()
     {
         ToRun();

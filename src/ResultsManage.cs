@@ -553,6 +553,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		}
 		else
 		{
+			LoadWaitingView.Close();
 			CommonPromptUIManage.Show(msgType,CommonPromptBtnType.ok,null);
 		}
 	}

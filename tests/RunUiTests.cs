@@ -246,6 +246,21 @@ public class RunUiTests
     }
 
     [Fact]
+    public void ARefusedRunEndClosesTheWaitingViewAndSaysWhy()
+    {
+        ToRun();
+        ToResults();
+        Me.Action = 0;   // the restart is refused, yet the run starts again
+        Click("LG_Btn_ReStartBtn");
+        Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Die();
+        Click("LG_Btn_NoUse");
+        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null);
+        Assert.Equal("No run was started.", Label("CommonPromptUI/LG_Lbl_PromptInfo"));
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void RandomOfferShowsOneOfferAndOkOrBackCloseIt()
     {
         m_dev = Guid.NewGuid().ToString("N");

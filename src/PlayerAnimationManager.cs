@@ -299,6 +299,8 @@ public class PlayerAnimationManager : MonoBehaviour {
 			{
 				animationState = ShowGoldMicroPhone;
 			}
+		}else if(PlayerController.instance.characterState == CharacterState.Normal){
+			animationState = JumpLoop;
 		}else if(PlayerController.instance.characterState == CharacterState.Car){
 			animationState = RoleCarJumpLoop;
 			

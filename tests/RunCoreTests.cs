@@ -140,6 +140,10 @@ public class RunCoreTests
         Assert.True(PlayerAnimationManager.instance.animation.IsPlaying("car1_run"));
         Wait(2);
         Assert.Equal("Run", Clip);
+        // the golden microphone's mode ends in its airborne loop
+        PlayerAnimationManager.instance.animationState = PlayerAnimationManager.instance.SkillJumpLoop;
+        Wait(0.2f);
+        Assert.Equal("Run", Clip);
     }
 
     [Fact]

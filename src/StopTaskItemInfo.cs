@@ -115,9 +115,9 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                     
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    // The finished test reads the live coin count, not data.iNow, so a stored iNow
-                    // at the target does not by itself mark the row finished.
-                    if (GameManager.instance.coin >= data.iAim)
+                    // The row is finished when either the stored iNow or the live coin count has
+                    // reached the target, the same value the label shows.
+                    if (data.iNow >= data.iAim || GameManager.instance.coin >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -167,7 +167,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
                         
-                    if (GameManager.instance.BeerScore / 10 >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.BeerScore / 10 >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -216,7 +216,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    if (GameManager.instance.distance >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.distance >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -323,7 +323,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    if (GameManager.instance.TotalScore + GameManager.instance.AddTotalScore >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.TotalScore + GameManager.instance.AddTotalScore >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;

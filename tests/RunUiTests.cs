@@ -335,6 +335,18 @@ public class RunUiTests
     }
 
     [Fact]
+    public void AOneRunTaskWhoseStoredBestMetItsAimShowsFinishedWhilePaused()
+    {
+        ToRun();
+        Run.m_taskList = new[] { TaskState.CurCoin, TaskState.CurBeerBottle, TaskState.CurExitDis, TaskState.CurTotalScore }.Select(t =>
+            new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)t, ["now"] = 9000, ["aim"] = 9000 })).ToList();
+        Click("LG_Btn_Stop");
+        StopTaskItemInfo[] rows = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList");
+        Assert.Equal(new[] { "9000", "9000", "9000", "9000" }, rows.Select(r => Lab(r, "LG_Lbl_NowNumLabel")));
+        Assert.All(rows, r => Assert.True(r.isFinish));
+    }
+
+    [Fact]
     public void HpSegmentsFollowTheLifeAndRefillWhole()
     {
         ToRun();

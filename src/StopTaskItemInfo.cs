@@ -255,9 +255,9 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                     // "stop_taskname_07_2".
                     m_spr_TaskName.spriteName = "stop_taskname_0" + data.iType.ToString() + "_" + data.iObj.ToString();
 
-                    // Loops over the buff items picked for this round. When a case matches, the
-                    // progress text becomes iNow + 1; with no match the label keeps the text left
-                    // from its last use.
+                    // The progress text is iNow, or iNow + 1 when one of the buff items picked for
+                    // this round is the task's object.
+                    m_lab_NowNumLabel.text = data.iNow.ToString();
                     foreach (BuffItemType item in CommonData.m_selectBuffItemList)
                     {
                         switch (item)
@@ -540,6 +540,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                 {
                     m_spr_TaskName.spriteName = "stop_taskname_0" + data.iType.ToString() + "_" + data.iObj.ToString();
 
+                    m_lab_NowNumLabel.text = data.iNow.ToString();
                     foreach (BuffItemType item in CommonData.m_selectBuffItemList)
                     {
                         switch (item)

@@ -332,6 +332,11 @@ public class RunUiTests
         StopTaskItemInfo row = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList")[0];
         Assert.Equal("3", Lab(row, "LG_Lbl_NowNumLabel"));
         Assert.Equal("stop_taskname_08_3", row.GetComponentInChildren<UISprite>().spriteName);
+        // the results fill their rows through InitData; an item not picked shows its stored count
+        row.InitData(new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)TaskState.UseItem, ["obj"] = (int)BuffItemType.AddHP, ["now"] = 4, ["aim"] = 5 }));
+        Assert.Equal("5", Lab(row, "LG_Lbl_NowNumLabel"));
+        row.InitData(new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)TaskState.UseItem, ["obj"] = (int)BuffItemType.StartSprint, ["now"] = 1, ["aim"] = 5 }));
+        Assert.Equal("1", Lab(row, "LG_Lbl_NowNumLabel"));
     }
 
     [Fact]

@@ -229,6 +229,7 @@ public class RunUiTests
         Click("LG_Btn_ReStartBtn");
         Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
         Assert.Equal(energy - 1, Me.Action);
+        Assert.True(Math.Abs((CommonData.m_RecoveryTime - Me.ActionNext).TotalSeconds) < 2);
         Assert.True(Run.iLife > 0 && Run.TotalScore < 100);
 
         ToResults();
@@ -290,6 +291,7 @@ public class RunUiTests
     {
         ToRun(false);
         int silver = CommonData.m_PlayerInfo.iSilver, energy = CommonData.m_PlayerInfo.iAction;
+        CommonData.m_PlayerInfo.iExp = 50;
         Run.coin = 30;
         Run.TotalScore = 500;
         ToResults();

@@ -95,6 +95,7 @@ public class AudioController : LGBaseMonoBehaviour
 	private float m_moveCarLastTime;
 
 	private AudioClip m_CarRun;
+	private int m_CarRunType;	// the car type m_CarRun was loaded for
 
 	private AudioClip m_upgrade;
 
@@ -301,8 +302,8 @@ public class AudioController : LGBaseMonoBehaviour
 			if (Time.time - m_getCoinLastTime > 0.05f)
 			{
 				m_effectAudioSource.PlayOneShot(m_getCoin);
+				m_getCoinLastTime = Time.time;
 			}
-			m_getCoinLastTime = Time.time;
 		}
 		else
 		{
@@ -321,8 +322,8 @@ public class AudioController : LGBaseMonoBehaviour
 			if (Time.time - m_getCoinMagnetLastTime > 0.5f)
 			{
 				m_effectAudioSource.PlayOneShot(m_getCoinMagnet);
+				m_getCoinMagnetLastTime = Time.time;
 			}
-			m_getCoinMagnetLastTime = Time.time;
 		}
 		else
 		{
@@ -592,8 +593,9 @@ public class AudioController : LGBaseMonoBehaviour
 
 	public void playCarRun()
 	{
-		if (m_CarRun == null)
+		if (m_CarRun == null || m_CarRunType != CommonData.now_car.iType)
 		{
+			m_CarRunType = CommonData.now_car.iType;
 			if (CommonData.now_car.iType == 1)
 			{
 				m_CarRun = Resources.Load("Audio/carRun") as AudioClip;

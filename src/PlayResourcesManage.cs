@@ -139,7 +139,9 @@ public class PlayResourcesManage : LGSocketMonoBehaviour
 		// The cast truncates rather than rounds, so 0.257 shows "25%".
 		m_lab_ExpNum.text = ((int)(m_spr_ExpBar.fillAmount*100)).ToString() + "%";
 
-        // This starts the sparkle loop. Each call to Init starts another sparkle.
+        // This starts the sparkle loop. A restart still pending from the last sparkle is
+        // cancelled first, so one loop runs however often Init is called.
+        CancelInvoke("PlayResAnimation");
         PlayResAnimation();
 		
 	}

@@ -267,7 +267,8 @@ public class StopUIManage : LGBaseMonoBehaviour
             int i = 0;
             foreach (LGTaskItemInfoData item in GameManager.instance.m_taskList)
             {
-                // Extra rows from an earlier, longer list are neither hidden nor removed here.
+                // Rows are shown as they are filled; extra rows from an earlier, longer list are
+                // hidden after the loop.
                 if (i > m_list_Task.Count-1)
                 {
                     GameObject tempObj = NGUITools.AddChild(m_go_TaskLIst, m_go_TaskItemPrant);
@@ -277,11 +278,14 @@ public class StopUIManage : LGBaseMonoBehaviour
                 }
                 else
                 {
+                    NGUITools.SetActive(m_list_Task[i], true);
                     StopTaskItemInfo info = m_list_Task[i].GetComponent<StopTaskItemInfo>();
                     info.Init(item);
                 }
                 i++;
             }
+            for (; i < m_list_Task.Count; i++)
+                NGUITools.SetActive(m_list_Task[i], false);
             // The grid is laid out again after rows are added or refilled.
             m_go_TaskLIst.GetComponent<UIGrid>().Reposition();
         }

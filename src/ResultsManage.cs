@@ -207,6 +207,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		cutImage.Apply();
 		yield return cutImage;
 		byte[] byt = cutImage.EncodeToPNG();
+		Destroy(cutImage);
 		string filepath = Application.dataPath + "/StreamingAssets/Screenshot.png";
 		if(!Directory.Exists(Application.persistentDataPath + "!/assets/")) {
 			Directory.CreateDirectory(Application.persistentDataPath + "!/assets/");

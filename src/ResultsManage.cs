@@ -207,6 +207,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		cutImage.Apply();
 		yield return cutImage;
 		byte[] byt = cutImage.EncodeToPNG();
+		Destroy(cutImage);
 		string filepath = Application.dataPath + "/StreamingAssets/Screenshot.png";
 		if(!Directory.Exists(Application.persistentDataPath + "!/assets/")) {
 			Directory.CreateDirectory(Application.persistentDataPath + "!/assets/");
@@ -553,6 +554,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		}
 		else
 		{
+			LoadWaitingView.Close();
 			CommonPromptUIManage.Show(msgType,CommonPromptBtnType.ok,null);
 		}
 	}

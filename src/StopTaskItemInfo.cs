@@ -115,9 +115,9 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                     
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    // The finished test reads the live coin count, not data.iNow, so a stored iNow
-                    // at the target does not by itself mark the row finished.
-                    if (GameManager.instance.coin >= data.iAim)
+                    // The row is finished when either the stored iNow or the live coin count has
+                    // reached the target, the same value the label shows.
+                    if (data.iNow >= data.iAim || GameManager.instance.coin >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -167,7 +167,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
                         
-                    if (GameManager.instance.BeerScore / 10 >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.BeerScore / 10 >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -216,7 +216,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    if (GameManager.instance.distance >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.distance >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -255,9 +255,9 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                     // "stop_taskname_07_2".
                     m_spr_TaskName.spriteName = "stop_taskname_0" + data.iType.ToString() + "_" + data.iObj.ToString();
 
-                    // Loops over the buff items picked for this round. When a case matches, the
-                    // progress text becomes iNow + 1; with no match the label keeps the text left
-                    // from its last use.
+                    // The progress text is iNow, or iNow + 1 when one of the buff items picked for
+                    // this round is the task's object.
+                    m_lab_NowNumLabel.text = data.iNow.ToString();
                     foreach (BuffItemType item in CommonData.m_selectBuffItemList)
                     {
                         switch (item)
@@ -323,7 +323,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
 
                     m_lab_NowSumLabel.text = data.iAim.ToString();
 
-                    if (GameManager.instance.TotalScore + GameManager.instance.AddTotalScore >= data.iAim)
+                    if (data.iNow >= data.iAim || GameManager.instance.TotalScore + GameManager.instance.AddTotalScore >= data.iAim)
                     {
                         NGUITools.SetActive(m_go_Finish, true);
                         isFinish = true;
@@ -540,6 +540,7 @@ public class StopTaskItemInfo : LGBaseMonoBehaviour
                 {
                     m_spr_TaskName.spriteName = "stop_taskname_0" + data.iType.ToString() + "_" + data.iObj.ToString();
 
+                    m_lab_NowNumLabel.text = data.iNow.ToString();
                     foreach (BuffItemType item in CommonData.m_selectBuffItemList)
                     {
                         switch (item)

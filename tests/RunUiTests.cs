@@ -153,6 +153,21 @@ public class RunUiTests
     }
 
     [Fact]
+    public void AtTutorialStepFiveARefusedFreeReviveSaysWhyAndPointsAtYesAgain()
+    {
+        ToRun();
+        Me.TutorialStep = GameServer.Game.TourLastStep;   // the server's tour is over: its finish is refused
+        PlayerPrefs.SetInt("NowNewGuideKey", 5);
+        Die();
+        Click("LG_Btn_YesUse");
+        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null && Label("CommonPromptUI/LG_Lbl_PromptInfo") == "The tour is already over.");
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
+        Click("CommonPromptUI/LG_Btn_OkBtn");
+        Assert.Equal(Text(900021), Label("LG_Go_LeftPromptWin/LG_Lbl_LeftPromptInfo"));
+        Assert.NotNull(Active("LG_Go_ArowIcon"));
+    }
+
+    [Fact]
     public void ResultsCountUpAndTheServerCreditsSilverAndExpWithALevelUp()
     {
         ToRun();
@@ -214,6 +229,7 @@ public class RunUiTests
         Click("LG_Btn_ReStartBtn");
         Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
         Assert.Equal(energy - 1, Me.Action);
+        Assert.True(Math.Abs((CommonData.m_RecoveryTime - Me.ActionNext).TotalSeconds) < 2);
         Assert.True(Run.iLife > 0 && Run.TotalScore < 100);
 
         ToResults();
@@ -228,6 +244,21 @@ public class RunUiTests
         Until(() => Active("MainUI/LG_Btn_PlayGame") != null);
         Assert.False(UIController.instance.m_go_RoleUI.activeSelf);
         Assert.False(UIController.instance.m_go_RangeBuyUI.activeSelf);
+    }
+
+    [Fact]
+    public void ARefusedRunEndClosesTheWaitingViewAndSaysWhy()
+    {
+        ToRun();
+        ToResults();
+        Me.Action = 0;   // the restart is refused, yet the run starts again
+        Click("LG_Btn_ReStartBtn");
+        Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Die();
+        Click("LG_Btn_NoUse");
+        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null);
+        Assert.Equal("No run was started.", Label("CommonPromptUI/LG_Lbl_PromptInfo"));
+        Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 
     [Fact]
@@ -260,6 +291,7 @@ public class RunUiTests
     {
         ToRun(false);
         int silver = CommonData.m_PlayerInfo.iSilver, energy = CommonData.m_PlayerInfo.iAction;
+        CommonData.m_PlayerInfo.iExp = 50;
         Run.coin = 30;
         Run.TotalScore = 500;
         ToResults();
@@ -302,6 +334,23 @@ public class RunUiTests
         StopTaskItemInfo row = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList")[0];
         Assert.Equal("3", Lab(row, "LG_Lbl_NowNumLabel"));
         Assert.Equal("stop_taskname_08_3", row.GetComponentInChildren<UISprite>().spriteName);
+        // the results fill their rows through InitData; an item not picked shows its stored count
+        row.InitData(new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)TaskState.UseItem, ["obj"] = (int)BuffItemType.AddHP, ["now"] = 4, ["aim"] = 5 }));
+        Assert.Equal("5", Lab(row, "LG_Lbl_NowNumLabel"));
+        row.InitData(new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)TaskState.UseItem, ["obj"] = (int)BuffItemType.StartSprint, ["now"] = 1, ["aim"] = 5 }));
+        Assert.Equal("1", Lab(row, "LG_Lbl_NowNumLabel"));
+    }
+
+    [Fact]
+    public void AOneRunTaskWhoseStoredBestMetItsAimShowsFinishedWhilePaused()
+    {
+        ToRun();
+        Run.m_taskList = new[] { TaskState.CurCoin, TaskState.CurBeerBottle, TaskState.CurExitDis, TaskState.CurTotalScore }.Select(t =>
+            new LGTaskItemInfoData(new Dictionary<string, object> { ["type"] = (int)t, ["now"] = 9000, ["aim"] = 9000 })).ToList();
+        Click("LG_Btn_Stop");
+        StopTaskItemInfo[] rows = Rows("StopUI/LG_Go_StopWin/LG_Go_TaskList");
+        Assert.Equal(new[] { "9000", "9000", "9000", "9000" }, rows.Select(r => Lab(r, "LG_Lbl_NowNumLabel")));
+        Assert.All(rows, r => Assert.True(r.isFinish));
     }
 
     [Fact]

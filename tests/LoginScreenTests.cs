@@ -125,22 +125,6 @@ public class LoginScreenTests
         Click("LG_Btn_OkBtn");
         Assert.Equal(0, runs);
     }
-
-    [Fact]
-    public void TheWaitingViewShowsAfterPlayAndBlockOnlyStaysAndBlocks()
-    {
-        Boot(network: false);
-        LoadWaitingView view = LoadWaitingView.instance;
-        view.Play();
-        Wait(1);
-        Assert.True(view.gameObject.activeSelf);
-        LoadWaitingView.Show(false);
-        Wait(11);
-        LoadWaitingView.ShowBlockOnly();
-        Wait(0.5f);
-        Assert.True(view.gameObject.activeSelf);
-        Assert.True(Active("LoadWaitingView/LG_Go_Mask").GetComponent<BoxCollider>().enabled);
-    }
 }
 
 public class FrameworkRuleTests

@@ -35,6 +35,7 @@ public static class GameHarness
     public static void Boot(string device = null, bool network = true, string dataDir = null)
     {
         EngineHost.Reset();
+        Server.Game.Refused.Clear();
         foreach (KeyValuePair<FieldInfo, object> kv in s_statics)
             kv.Key.SetValue(null, kv.Value is IList ? Activator.CreateInstance(kv.Value.GetType()) : kv.Value);
         EngineHost.DeviceId = device ?? Guid.NewGuid().ToString("N");

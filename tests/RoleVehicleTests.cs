@@ -236,17 +236,11 @@ public class RoleVehicleTests
         StringWriter log = new StringWriter();
         Console.SetError(log);
         Server.Game.Refused.Add("entity.vehicleHandler.getList");
-        try
-        {
-            Click("LG_Btn_CarBtn");         // no vehicle in use or chosen, and the list fails
-            Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
-            Wait(0.5f);
-        }
-        finally
-        {
-            Server.Game.Refused.Clear();
-            Console.SetError(err);
-        }
+        Click("LG_Btn_CarBtn");         // no vehicle in use or chosen, and the list fails
+        Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
+        Wait(0.5f);
+        Server.Game.Refused.Clear();
+        Console.SetError(err);
         Assert.DoesNotContain("Exception", log.ToString());
         Click("CommonPromptUI/LG_Btn_OkBtn");
         Click("RoleUI/LG_Btn_BackBtn");
@@ -272,15 +266,8 @@ public class RoleVehicleTests
     {
         ToMainMenu();
         Server.Game.Refused.Add("entity.clothesHandler.getInfo");
-        try
-        {
-            Click("LG_Btn_FashionBtn");
-            Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
-        }
-        finally
-        {
-            Server.Game.Refused.Clear();
-        }
+        Click("LG_Btn_FashionBtn");
+        Until(() => Active("LG_Lbl_PromptInfo") != null && Label("LG_Lbl_PromptInfo") == "The server is busy, try again later.");
         Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 

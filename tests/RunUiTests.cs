@@ -156,11 +156,11 @@ public class RunUiTests
     public void AtTutorialStepFiveARefusedFreeReviveSaysWhyAndPointsAtYesAgain()
     {
         ToRun();
-        Me.TutorialStep = GameServer.Game.TourLastStep;   // the server's tour is over: its finish is refused
+        Server.Game.Refused.Add("user.tutorialHandler.finish");
         PlayerPrefs.SetInt("NowNewGuideKey", 5);
         Die();
         Click("LG_Btn_YesUse");
-        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null && Label("CommonPromptUI/LG_Lbl_PromptInfo") == "The tour is already over.");
+        Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null && Label("CommonPromptUI/LG_Lbl_PromptInfo") == "The server is busy, try again later.");
         Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
         Click("CommonPromptUI/LG_Btn_OkBtn");
         Assert.Equal(Text(900021), Label("LG_Go_LeftPromptWin/LG_Lbl_LeftPromptInfo"));
@@ -250,14 +250,11 @@ public class RunUiTests
     public void ARefusedRunEndClosesTheWaitingViewAndSaysWhy()
     {
         ToRun();
-        ToResults();
-        Me.Action = 0;   // the restart is refused, yet the run starts again
-        Click("LG_Btn_ReStartBtn");
-        Until(() => Active("ResultsUI") == null && !LoadWaitingView.instance.gameObject.activeSelf);
+        Server.Game.Refused.Add("fight.fightHandler.end");
         Die();
         Click("LG_Btn_NoUse");
         Until(() => Active("CommonPromptUI/LG_Lbl_PromptInfo") != null);
-        Assert.Equal("No run was started.", Label("CommonPromptUI/LG_Lbl_PromptInfo"));
+        Assert.Equal("The server is busy, try again later.", Label("CommonPromptUI/LG_Lbl_PromptInfo"));
         Assert.False(LoadWaitingView.instance.gameObject.activeSelf);
     }
 

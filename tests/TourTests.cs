@@ -227,7 +227,7 @@ public class TourTests
     {
         AtStep(3);
         Until(() => Shown("LG_Btn_FinishBtn"));
-        Me.TutorialStep = 20;
+        Server.Game.Refused.Add("user.tutorialHandler.avoid");
         Click("LG_Btn_FinishBtn");
         Wait(2);
         Assert.False(LoadWaitingView.instance.gameObject.activeSelf);

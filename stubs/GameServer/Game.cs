@@ -302,11 +302,9 @@ namespace GameServer
             }
         }
 
-        /// <summary>user.tutorialHandler.finish: the tutorial moves one step on, until its last step.</summary>
+        /// <summary>user.tutorialHandler.finish: the tutorial moves one step on.</summary>
         private JsonObject FinishTutorial(Player p)
         {
-            if (p.TutorialStep >= TourLastStep)
-                return Refuse(500, "The tour is already over.");
             p.TutorialStep++;
             return Ok(TutorialJson(p));
         }

@@ -37,7 +37,6 @@ namespace GameServer
         public DateTime ActionNext;
         public int Score;           // best score
         public int Runs;            // runs finished
-        public bool InRun;          // a run started and not yet ended
         public int Purchases;       // shop purchases and upgrades made
         public int Gift;            // 1: first-charge gift taken
 

@@ -26,8 +26,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// fight.fightHandler.end {silver, meter, time, score, timestamp, secret, exchange, ...}: a started
-        /// run whose secret checks out credits its silver and EXP (score / 90, more by level), raises the
+        /// fight.fightHandler.end {silver, meter, time, score, timestamp, secret, exchange, ...}: a run
+        /// whose secret checks out credits its silver and EXP (score / 90, more by level), raises the
         /// level while the EXP covers it, and moves the day's tasks on (RecordRun).
         /// </summary>
         private JsonObject FightEnd(Player p, JsonObject body)
@@ -35,9 +35,6 @@ namespace GameServer
             int silver = GetInt(body, "silver", 0), meter = GetInt(body, "meter", 0), time = GetInt(body, "time", 0), score = GetInt(body, "score", 0);
             if (RunSecret(silver, meter, time, score, GetInt(body, "timestamp", 0)) != GetString(body, "secret"))
                 return Refuse(500, "The run's record does not check out.");
-            if (!p.InRun)
-                return Refuse(500, "No run was started.");
-            p.InRun = false;
             int exp = (int)(score / 90.0f * (1 + p.Lv / 100));
             bool levelup = false;
             p.Silver += silver;

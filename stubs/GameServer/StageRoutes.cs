@@ -137,7 +137,6 @@ namespace GameServer
             foreach (KeyValuePair<int, int> kv in use)
                 p.Items[kv.Key] -= kv.Value;
             p.Action--;
-            p.InRun = true;
             JsonObject result = RoleInfoJson(type, role.Lv, false);
             result["config"] = new JsonObject { ["chest"] = ChestOdds, ["beer"] = BeerOdds };
             result["action_next"] = NextActionTime(p);

@@ -32,11 +32,9 @@ namespace GameServer
             return p.TutorialStep >= 2 && p.TutorialStep <= 13 ? AllTasks : DayTasks;
         }
 
-        /// <summary>user.tutorialHandler.avoid: the tour is skipped, its step goes to the last; a tour already over is refused.</summary>
+        /// <summary>user.tutorialHandler.avoid: the tour is skipped, its step goes to the last.</summary>
         private JsonObject AvoidTutorial(Player p)
         {
-            if (p.TutorialStep >= TourLastStep)
-                return Refuse(500, "The tour is already over.");
             p.TutorialStep = Math.Max(p.TutorialStep, TourLastStep);
             return Ok(TutorialJson(p));
         }

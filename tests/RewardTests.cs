@@ -86,6 +86,7 @@ public class RewardTests
         UpgradeInTheShop();
         OpenRewards();
         GameObject claim = Child(Rows("LG_Go_TaskItemList").First(r => r.itemData.iId == 4), "LG_Btn_FinishBtn");
+        Wait(0.1f);                         // the new row's button listens from its Start
         UICamera.Click(claim);
         UICamera.Click(claim);
         Until(() => Label("LG_Lbl_MoneyNum") == "5800" && Rows("LG_Go_TaskItemList").Length == 4);

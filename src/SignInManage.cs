@@ -86,21 +86,21 @@ public class SignInManage : LGBaseMonoBehaviour
         {
             num = 1;
         }
-        foreach (SignInItemInfo action in list_day)
+        foreach (SignInItemInfo dayItem in list_day)
         {
-            if (action.day == num)
+            if (dayItem.day == num)
             {
-                action.myState = ItemState.Change;
+                dayItem.myState = ItemState.Change;
             }
-            else if (action.day > num)
+            else if (dayItem.day > num)
             {
-                action.myState = ItemState.Normal;
+                dayItem.myState = ItemState.Normal;
             }
-            else if (action.day < num)
+            else if (dayItem.day < num)
             {
-                action.myState = ItemState.Finish;
+                dayItem.myState = ItemState.Finish;
             }
-            action.Init();
+            dayItem.Init();
         }
 
         string prompt = LanguageManager.GetInstance().Get(100011);

@@ -92,8 +92,8 @@ public class InputNameManage : LGSocketMonoBehaviour {
     public void FinishInputNameFun(GameObject go) {
         Debug.Log ("setName!!" + m_input_InputName.label.width);
         // The forbidden-character check runs on the raw input before any length check.
-        foreach (var specialChar2 in specialChar) {
-            if (m_input_InputName.value.IndexOf (specialChar2) > -1) {
+        foreach (var special in specialChar) {
+            if (m_input_InputName.value.IndexOf (special) > -1) {
                 CommonPromptUIManage.Show (LanguageManager.GetInstance().Get(100056), CommonPromptBtnType.ok);
                 return;
             }

@@ -166,7 +166,7 @@ public class ActivityManage : LGSocketMonoBehaviour
 		OnClickItem(list_GetItems[0]);
 		NewGuideManage.instance.isNotClose = true;
 		NewGuideManage.Close();
-		NewGuideManage.Show(LanguageManager.GetInstance().Get(900036), NewGuideManage.instance.promptPosition1, (int)CommonData.m_CurrentSelectCharacter.iType, NewGuideArowLabelType.nothing, false, true, true, ShowBackArow);
+		NewGuideManage.Show(LanguageManager.GetInstance().Get(900036), NewGuideManage.instance.promptPosition1, CommonData.m_CurrentSelectCharacter.iType, NewGuideArowLabelType.nothing, false, true, true, ShowBackArow);
 		NewGuideManage.instance.SetLeftMask(true);
 	}
 	

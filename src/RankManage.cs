@@ -155,7 +155,7 @@ public class RankManage : LGSocketMonoBehaviour
 					// Surplus old rows are destroyed after this loop.
 					if(i > list_rank.Count - 1)
 					{
-						GameObject go_Rankprant = NGUITools.AddChild(m_go_RankItemList, m_go_RankItemPrant) as GameObject;
+						GameObject go_Rankprant = NGUITools.AddChild(m_go_RankItemList, m_go_RankItemPrant);
 						RankItemInfo rankItem = go_Rankprant.GetComponent<RankItemInfo>();
 						rankItem.isMe = false;
 						list_rank.Add(go_Rankprant);

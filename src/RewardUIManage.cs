@@ -378,7 +378,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				if(taskItemCount > m_list_TaskList.Count - 1)
 				{
 					//要实例化的个数 = 实际数量 - 已经实例化的数量
-					GameObject itemg = NGUITools.AddChild(m_go_TaskItemList, m_go_TaskItemPrant) as GameObject;
+					GameObject itemg = NGUITools.AddChild(m_go_TaskItemList, m_go_TaskItemPrant);
 					m_list_TaskList.Add(itemg);
 					
 					RewardItemInfo rewardItem = itemg.GetComponent<RewardItemInfo>();
@@ -487,7 +487,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				if(achieveItemCount > m_list_AchieveList.Count - 1)
 				{
 					//要实例化的个数 = 实际数量 - 已经实例化的数量
-					GameObject itemg = NGUITools.AddChild(m_go_AchieveItemList, m_go_AchieveItemPrant) as GameObject;
+					GameObject itemg = NGUITools.AddChild(m_go_AchieveItemList, m_go_AchieveItemPrant);
 					m_list_AchieveList.Add(itemg);
 					
 					RewardItemInfo rewardItem = itemg.GetComponent<RewardItemInfo>();
@@ -648,7 +648,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 			}
 			if(m_go_GetRewardTX!=null)
 			{
-				GameObject txtem = NGUITools.AddChild(gameObject, m_go_GetRewardTX) as GameObject;
+				GameObject txtem = NGUITools.AddChild(gameObject, m_go_GetRewardTX);
 				Destroy(txtem, 1.5f);
 			}
 			// Each successful claim lowers the shared total by one. The badge arithmetic in the

@@ -124,32 +124,32 @@ public class RankManage : LGSocketMonoBehaviour
 		if (DictionaryUnity.GetSafeStringValue(msg, "result") == null)
 		{
 			Dictionary<string, System.Object> result = DictionaryUnity.GetSafeDictionaryValue(msg, "result");
-			LGRankListData mineData = new LGRankListData(result);
+			LGRankListData rankData = new LGRankListData(result);
 			
 			// The reward screen reads CommonData.rankData, so it depends on this reply having
 			// arrived first.
-			CommonData.rankData = mineData;
+			CommonData.rankData = rankData;
 			
 			// The floor number is appended to the sprite name; for example, floor 3 becomes
 			// rank_group_03.
-			if(mineData.mineData != null)
+			if(rankData.mineData != null)
 			{
-				m_spr_GroupIcon.spriteName = "rank_group_0" + mineData.mineData.iFloor.ToString();
-				m_lab_GroupScore.text = mineData.mineData.iPoint.ToString();
+				m_spr_GroupIcon.spriteName = "rank_group_0" + rankData.mineData.iFloor.ToString();
+				m_lab_GroupScore.text = rankData.mineData.iPoint.ToString();
 			}
 			
 			// With an empty list, neither the self row nor the list rows are refreshed.
-			if(mineData.listRankItems.Count > 0)
+			if(rankData.listRankItems.Count > 0)
 			{
-				if(mineData.mineData != null)
+				if(rankData.mineData != null)
 				{
 					RankItemInfo rankItem = m_go_ItemSelf.GetComponent<RankItemInfo>();
 					rankItem.isMe = true;
-					rankItem.Init(mineData.mineData);
+					rankItem.Init(rankData.mineData);
 				}
 				
 				int i = 0;
-				foreach(var variable in mineData.listRankItems)
+				foreach(var variable in rankData.listRankItems)
 				{
 					// Rows are created only when the reply has more entries than existing rows.
 					// Surplus old rows are destroyed after this loop.

@@ -64,16 +64,16 @@ public class RankRewardUIManage : LGSocketMonoBehaviour {
 		
 		// This looks for LG_Go_Reward1 through LG_Go_Reward5 in that order. If one name is absent,
 		// the counter stops and later rewards are not collected.
-		int m_int = 1;
+		int rewardNo = 1;
 		for(int i = 0; i < 5; ++i)
 		{
 			foreach(var variable in m_list)
 			{
-				if(variable.name == "LG_Go_Reward"+ m_int.ToString())
+				if(variable.name == "LG_Go_Reward"+ rewardNo.ToString())
 				{
 					list_groups.Add(variable.GetComponent<RankRewardInfo>());
 					
-					m_int++;
+					rewardNo++;
 					break;
 				}
 			}
@@ -112,10 +112,10 @@ public class RankRewardUIManage : LGSocketMonoBehaviour {
 	
 	private void OnGetRankRewardHandler(Dictionary<string, System.Object> msg)
 	{
-		string msg1 = DictionaryUnity.GetSafeStringValue(msg, "msg");
+		string message = DictionaryUnity.GetSafeStringValue(msg, "msg");
 		
 		// Success is decided by comparing the server text with localized string 100024.
-		if(msg1 == LanguageManager.GetInstance().Get(100024))
+		if(message == LanguageManager.GetInstance().Get(100024))
 		{
 			LoadWaitingView.Close();
 			CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100025), CommonPromptBtnType.ok);

@@ -179,8 +179,8 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		// The sprite name is the reward item id. 201 and 301 fly to their own resource counters,
 		// and every other id flies to a shared spot.
-		m_spr_ItemIconAnimation.spriteName = desGameObject.iId.ToString();
-		switch(desGameObject.iId)
+		m_spr_ItemIconAnimation.spriteName = claimedItem.iId.ToString();
+		switch(claimedItem.iId)
 		{
 			case 201:
 				PlayItemAnimation(m_go_ItemIconAnimation,moneyPosition);
@@ -564,7 +564,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		Debug.Log("finish!");
 
-		desGameObject = info;
+		claimedItem = info;
 		
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		
@@ -598,7 +598,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	/// for an achievement. A second claim sent before the reply arrives overwrites both.
 	/// </summary>
 	private int menu = 0;
-	private RewardItemInfo desGameObject;
+	private RewardItemInfo claimedItem;
 	private void OnGetTaskRewardHandler(Dictionary<string, object> msg)
 	{
 		if(DictionaryUnity.GetSafeStringValue(msg, "msg") == LanguageManager.GetInstance().Get(100024))
@@ -613,7 +613,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				// would throw.
 				foreach(GameObject itemgo in m_list_TaskList)
 				{
-					if(itemgo.GetComponent<RewardItemInfo>().itemData.iId == desGameObject.itemData.iId)
+					if(itemgo.GetComponent<RewardItemInfo>().itemData.iId == claimedItem.itemData.iId)
 					{
 						m_list_TaskList.Remove(itemgo);
 						Destroy(itemgo);
@@ -633,7 +633,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 			{
 				foreach(GameObject itemgo in m_list_AchieveList)
 				{
-					if(itemgo.GetComponent<RewardItemInfo>().achieveItemData.iId == desGameObject.achieveItemData.iId)
+					if(itemgo.GetComponent<RewardItemInfo>().achieveItemData.iId == claimedItem.achieveItemData.iId)
 					{
 						m_list_AchieveList.Remove(itemgo);
 						Destroy(itemgo);

@@ -351,13 +351,13 @@ public class MailInfoManage : LGSocketMonoBehaviour
     {
         Dictionary<string, object> result = DictionaryUnity.GetSafeDictionaryValue(msg, "result");
 
-	 	// obj is always non-null here because it comes straight from a constructor, so the check
+	 	// mailInfo is always non-null here because it comes straight from a constructor, so the check
 	 	// below never skips.
-	 	LGMailInfoData obj = new LGMailInfoData(result);
+	 	LGMailInfoData mailInfo = new LGMailInfoData(result);
 
-	 	myData = obj;
+	 	myData = mailInfo;
 
-		if (obj != null)
+		if (mailInfo != null)
 		{
 			ShowMailInfoWin();
             UIController.instance.m_go_MainUI.GetComponent<MainUIManager>().SetMailNumShow();
@@ -366,8 +366,8 @@ public class MailInfoManage : LGSocketMonoBehaviour
             now_mail.isLook = true;
             now_mail.SetStateLabel();
 
-			m_lab_MailName.text = obj.strTitle;
-			m_lab_MailInfo.text = obj.strContent;
+			m_lab_MailName.text = mailInfo.strTitle;
+			m_lab_MailInfo.text = mailInfo.strContent;
 
 			// All three slots are hidden first so slots left over from a mail opened earlier do
 			// not stay visible.
@@ -386,91 +386,91 @@ public class MailInfoManage : LGSocketMonoBehaviour
 			{
                 // Indexes 0 to 5 are read once Count > 0, so listRewards is assumed to hold at
                 // least six entries.
-                if (obj.listRewards.Count > 0)
+                if (mailInfo.listRewards.Count > 0)
                 {
-                    if (obj.listRewards[0] > 0)//金币
+                    if (mailInfo.listRewards[0] > 0)//金币
                     {
                         NGUITools.SetActive(m_go_MailItem1, true);
-                        m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[0], "100");
+                        m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[0], "100");
                         // The type stored here is 0, which PlayGetRewardAnimation sends to
                         // otherPosition, while type 1 goes to moneyPosition.
                         res_types.Add(0);
                         res_Id.Add(100);
-                        res_Nums.Add(obj.listRewards[0]);
+                        res_Nums.Add(mailInfo.listRewards[0]);
                         iNum = iNum + 1;
                     }
 
-                    if (obj.listRewards[1] > 0)//精力
+                    if (mailInfo.listRewards[1] > 0)//精力
                     {
                         // There is no branch for iNum 2 here, because at most one reward comes
                         // before this one.
                         if (iNum == 1)
                         {
                             NGUITools.SetActive(m_go_MailItem2, true);
-                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[1], "201");
+                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[1], "201");
                         }
                         else if (iNum == 0)
                         {
                             NGUITools.SetActive(m_go_MailItem1, true);
-                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[1], "201");
+                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[1], "201");
                         }
                         res_types.Add(1);
                         res_Id.Add(201);
-                        res_Nums.Add(obj.listRewards[1]);
+                        res_Nums.Add(mailInfo.listRewards[1]);
                         iNum = iNum + 1;
                     }
 
-                    if (obj.listRewards[2] > 0)//钻石
+                    if (mailInfo.listRewards[2] > 0)//钻石
                     {
                         if (iNum == 1)
                         {
                             NGUITools.SetActive(m_go_MailItem2, true);
-                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[2], "301");
+                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[2], "301");
                         }
                         else if (iNum == 0)
                         {
                             NGUITools.SetActive(m_go_MailItem1, true);
-                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[2], "301");
+                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[2], "301");
                         }
                         else if (iNum == 2)
                         {
                             NGUITools.SetActive(m_go_MailItem3, true);
-                            m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[2], "301");
+                            m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[2], "301");
                         }
 
                         res_types.Add(2);
                         res_Id.Add(301);
-                        res_Nums.Add(obj.listRewards[2]);
+                        res_Nums.Add(mailInfo.listRewards[2]);
                         iNum = iNum + 1;
                     }
 
                     // With iNum already 3, this reward is still added to the lists but gets no
                     // slot, and PlayGetRewardAnimation then skips every icon because the count is
                     // 4.
-                    if (obj.listRewards[3] > 0)//银币
+                    if (mailInfo.listRewards[3] > 0)//银币
                     {
                         if (iNum == 1)
                         {
                             NGUITools.SetActive(m_go_MailItem2, true);
-                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[3], "101");
+                            m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[3], "101");
                         }
                         else if (iNum == 0)
                         {
                             NGUITools.SetActive(m_go_MailItem1, true);
-                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[3], "101");
+                            m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[3], "101");
                         }
                         else if (iNum == 2)
                         {
                             NGUITools.SetActive(m_go_MailItem3, true);
-                            m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[3], "101");
+                            m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[3], "101");
                         }
                         res_types.Add(3);
                         res_Id.Add(101);
-                        res_Nums.Add(obj.listRewards[3]);
+                        res_Nums.Add(mailInfo.listRewards[3]);
                         iNum = iNum + 1;
                     }
 
-                    if(obj.listRewards[4] > 0)//物品
+                    if(mailInfo.listRewards[4] > 0)//物品
 					{
 						if(iNum == 1)
 						{
@@ -478,22 +478,22 @@ public class MailInfoManage : LGSocketMonoBehaviour
 							// listRewards[4] is the item id and listRewards[5] its count, unlike
 							// the other rewards, where the value is the amount and the id is
 							// fixed.
-							m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[4], obj.listRewards[5]);
+							m_go_MailItem2.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[4], mailInfo.listRewards[5]);
 						}
 						else if(iNum == 0)
 						{
 							NGUITools.SetActive(m_go_MailItem1,true);
-							m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[4], obj.listRewards[5]);
+							m_go_MailItem1.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[4], mailInfo.listRewards[5]);
 						}
 						else if(iNum == 2)
 						{
 							NGUITools.SetActive(m_go_MailItem3,true);
-							m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(obj.listRewards[4], obj.listRewards[5]);
+							m_go_MailItem3.GetComponent<ItemNumInfo>().SetInfo(mailInfo.listRewards[4], mailInfo.listRewards[5]);
 						}
 
                         res_types.Add(4);
-                        res_Id.Add(obj.listRewards[4]);
-                        res_Nums.Add(obj.listRewards[5]);
+                        res_Id.Add(mailInfo.listRewards[4]);
+                        res_Nums.Add(mailInfo.listRewards[5]);
 
 						iNum++;
 					}
@@ -521,7 +521,7 @@ public class MailInfoManage : LGSocketMonoBehaviour
 
             foreach (LGMailItem item in CommonData.m_MailListData.listMailItems)
 			{
-				if(item.iId == obj.iId)
+				if(item.iId == mailInfo.iId)
 				{
 					item.iRead = 1;
 				}

@@ -566,43 +566,43 @@ public class MailInfoManage : LGSocketMonoBehaviour
 
             if (CommonData.m_MailListData.listMailItems.Count > 0)
             {
-                int a = 0;
+                int mailIndex = 0;
                 foreach (LGMailItem info in CommonData.m_MailListData.listMailItems)
                 {
-                    if (a > m_list_MailList.Count - 1)
+                    if (mailIndex > m_list_MailList.Count - 1)
                     {
                         GameObject go = NGUITools.AddChild(m_go_MailList, m_go_MailItemPrant);
                         m_list_MailList.Add(go);
-                        MailItemInfo MailItemInfo = go.GetComponent<MailItemInfo>();
-                        MailItemInfo.Init(info);
+                        MailItemInfo mailItem = go.GetComponent<MailItemInfo>();
+                        mailItem.Init(info);
                         // The click callback is set only on new rows; reused rows keep the
                         // callback they got when they were created.
-                        MailItemInfo.look = LookMailFun;
+                        mailItem.look = LookMailFun;
                     }
                     else
                     {
-                        m_list_MailList[a].GetComponent<MailItemInfo>().Init(info);
+                        m_list_MailList[mailIndex].GetComponent<MailItemInfo>().Init(info);
                     }
-                    a++;
+                    mailIndex++;
                 }
                 // When the list is empty, mailPost stays 0 and every existing row is destroyed
                 // below.
-                mailPost = a;
+                mailPost = mailIndex;
 
                 m_go_MailList.GetComponent<UIGrid>().Reposition();
                 m_go_MailList.GetComponent<UIScrollView>().ResetPosition();
             }
 
-            int b = 0;
+            int rowIndex = 0;
             // Iterates over a copy because rows are removed from m_list_MailList inside the loop.
             foreach (GameObject item in m_list_MailList.ToArray())
             {
-                if (b > mailPost - 1)
+                if (rowIndex > mailPost - 1)
                 {
                     m_list_MailList.Remove(item);
                     Destroy(item);
                 }
-                b++;
+                rowIndex++;
             }
 
             UIController.instance.m_go_MainUI.GetComponent<MainUIManager>().SetMailNumShow();

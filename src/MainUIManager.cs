@@ -590,11 +590,11 @@ public class MainUIManager : LGSocketMonoBehaviour
     //角色列表刷新解析
     void OnCharacterListResetHandler(Dictionary<string, object> msg)
     {
-        List<object> obj = DictionaryUnity.GetSafeListValue(msg, "result");
+        List<object> roles = DictionaryUnity.GetSafeListValue(msg, "result");
         int count = 0;
-        if (obj != null)
+        if (roles != null)
         {
-            foreach (var value in obj)
+            foreach (var value in roles)
             {
                 Dictionary<string, object> dict = value as Dictionary<string, object>;
                 LGCharacterInfo mCharacter = new LGCharacterInfo(dict);
@@ -616,11 +616,11 @@ public class MainUIManager : LGSocketMonoBehaviour
     //角色列表解析
     void OnCharacterListHandler(Dictionary<string, object> msg)
     {
-        List<object> obj = DictionaryUnity.GetSafeListValue(msg, "result");
+        List<object> roles = DictionaryUnity.GetSafeListValue(msg, "result");
         int count = 0;
-        if (obj != null)
+        if (roles != null)
         {
-            foreach (var value in obj)
+            foreach (var value in roles)
             {
                 Dictionary<string, object> dict = value as Dictionary<string, object>;
                 LGCharacterInfo mCharacter = new LGCharacterInfo(dict);
@@ -641,12 +641,12 @@ public class MainUIManager : LGSocketMonoBehaviour
     //兑换码信息解析
     void GetActivityInfoHandler(Dictionary<string, object> msg)
     {
-        LGActivityInfoData al = new LGActivityInfoData(DictionaryUnity.GetSafeDictionaryValue(msg, "result"));
+        LGActivityInfoData activityInfo = new LGActivityInfoData(DictionaryUnity.GetSafeDictionaryValue(msg, "result"));
         // Shown as used over total, for example iNum 2 and iTotal 5 give "2/5".
-        m_lab_ExchangeNum.text = al.iNum.ToString() + "/" + al.iTotal.ToString();
-        CommonData.iActivityExchangeCount = al.iStep;
+        m_lab_ExchangeNum.text = activityInfo.iNum.ToString() + "/" + activityInfo.iTotal.ToString();
+        CommonData.iActivityExchangeCount = activityInfo.iStep;
         //新手延迟显示兑换码
-        if (CommonData.newGuideKey.iActivity == 0 && al.iNum > 0 && PlayerPrefs.GetInt("NowNewGuideKey") >= 14 && !UIController.instance.m_go_RangeBuyUI.GetComponent<RangeBuyManage>().isRangeBuy)
+        if (CommonData.newGuideKey.iActivity == 0 && activityInfo.iNum > 0 && PlayerPrefs.GetInt("NowNewGuideKey") >= 14 && !UIController.instance.m_go_RangeBuyUI.GetComponent<RangeBuyManage>().isRangeBuy)
         {
             Debug.Log("NowNewGuideKey = " + PlayerPrefs.GetInt("NowNewGuideKey"));
             CommonData.iActivityOnceKey = 0;

@@ -477,14 +477,14 @@ public class MainUIManager : LGSocketMonoBehaviour
         // their sum once both replies arrive, in whichever order.
         rewardCount = 0;
         NGUITools.SetActive(m_go_RewardNum, false);
-        Dictionary<string, object> sendMsg1 = new Dictionary<string, object>();
-        SendMessage("task.taskHandler.getDayList", sendMsg1, OnGetTaskListHandler);
+        Dictionary<string, object> taskMsg = new Dictionary<string, object>();
+        SendMessage("task.taskHandler.getDayList", taskMsg, OnGetTaskListHandler);
 
         #endregion
 
         #region 获取成就任务
-        Dictionary<string, object> sendMsg2 = new Dictionary<string, object>();
-        SendMessage("achieve.achieveHandler.getList", sendMsg2, OnGetAchievementListHandler);
+        Dictionary<string, object> achieveMsg = new Dictionary<string, object>();
+        SendMessage("achieve.achieveHandler.getList", achieveMsg, OnGetAchievementListHandler);
 
         #endregion
 

@@ -727,7 +727,7 @@ public class CarUIManage : LGSocketMonoBehaviour
                     // end up longer than the server list.
                     if (count > m_list_cars.Count - 1)
                     {
-                        GameObject go = NGUITools.AddChild(m_go_CarList,CarItemPrant as GameObject);//拷贝坐骑
+                        GameObject go = NGUITools.AddChild(m_go_CarList,CarItemPrant);//拷贝坐骑
                         m_list_cars.Add(go);
 
                         CarItemInfo info = go.GetComponent<CarItemInfo>();

@@ -468,7 +468,7 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
 
             // Config entries are indexed by iType - 1, so types are 1-based. Type 3 reads
             // listConfigs[2].
-            m_go_Hp.GetComponent<HpManage>().SetShowHpBar((int)mydata.iHp, (int)CommonData.m_roleUpInfoDataList.listConfigs[CommonData.m_CurrentSelectCharacter.iType - 1].listRole_infos[0].Hp_Max);			
+            m_go_Hp.GetComponent<HpManage>().SetShowHpBar(mydata.iHp, (int)CommonData.m_roleUpInfoDataList.listConfigs[CommonData.m_CurrentSelectCharacter.iType - 1].listRole_infos[0].Hp_Max);			
 			m_lab_UpGradeNeed.text = mydata.iCost.ToString();
             m_lab_RoleInfo.text = CommonData.m_CurrentSelectCharacter.strSkill_desp;
 

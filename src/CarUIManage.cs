@@ -714,7 +714,6 @@ public class CarUIManage : LGSocketMonoBehaviour
     {
         LoadWaitingView.Close();
         CommonData.m_CarList = new LGCarListData(msg);
-        int count_temp = 0;
         if (CommonData.m_CarList.strMsg == LanguageManager.GetInstance().Get(100024))
         {
             if (CommonData.m_CarList.listCarItems.Count > 0)
@@ -753,8 +752,7 @@ public class CarUIManage : LGSocketMonoBehaviour
                     {
                         if (item.iType == CommonData.now_car.iType)//是否是现在使用的坐骑
                         {
-                            count_temp = count;
-                            this.count = count_temp;
+                            this.count = count;
                         }
                     }
                     else

@@ -367,10 +367,9 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 
 	private int GetRangeAdd()
 	{
-		// Unity's integer Random.Range excludes the upper bound, so n is always 1 to 4, one per
-		// case of the bonus switch in OnBuyItemHandler.
-		int n = UnityEngine.Random.Range(1,5);
-		return n;
+		// Unity's integer Random.Range excludes the upper bound, so the roll is always 1 to 4,
+		// one per case of the bonus switch in OnBuyItemHandler.
+		return UnityEngine.Random.Range(1,5);
 	}
 	#endregion
 	#region 加载数据

@@ -168,9 +168,9 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 			// animation plays.
 			m_go_BackBtn.collider.enabled = false;
 			m_go_PlayBtn.collider.enabled = false;
-            Dictionary<string, object> sendData1 = new Dictionary<string, object>();
-            sendData1["role_id"] = CommonData.m_CurrentSelectCharacter.iId;
-            sendData1["copy_id"] = CommonData.m_CurrentSelectFB.iId;
+            Dictionary<string, object> sendData = new Dictionary<string, object>();
+            sendData["role_id"] = CommonData.m_CurrentSelectCharacter.iId;
+            sendData["copy_id"] = CommonData.m_CurrentSelectFB.iId;
             Dictionary<string, object> _param = new Dictionary<string, object>();
 
 			// Selected boost items are only sent once the tutorial key is at least 1.
@@ -178,12 +178,12 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 			{
 				if(CommonData.m_startGameBuffItemList.UseAllItemOnce(ref _param,ref CommonData.m_selectBuffItemList))
 	            {
-	                sendData1["prop_list"] = _param;
+	                sendData["prop_list"] = _param;
 	            }
 			}
             // The reply handler confirms item use only on success, so items chosen here stay
             // unconsumed if the start fails.
-            SendMessage("fight.fightHandler.start", sendData1, OnStartGameMessageResult);
+            SendMessage("fight.fightHandler.start", sendData, OnStartGameMessageResult);
             UIController.instance.GetShopItemData();
 		}
 		else
@@ -225,14 +225,14 @@ public class ChangeItemUIManage : LGSocketMonoBehaviour {
 	//开始游戏发送消息回调函数
 	private void OnStartGameMessageResult(Dictionary<string, object> msg)
 	{
-		string sJson = DictionaryUnity.GetSafeStringValue(msg, "msg");
+		string strMsg = DictionaryUnity.GetSafeStringValue(msg, "msg");
         if (DictionaryUnity.GetSafeIntValue(msg, "code") == 2005)
         {
             CommonData.m_PlayerInfo.iAction++;
             CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(100059)
             , CommonPromptBtnType.ok);
         }
-        else if (sJson == LanguageManager.GetInstance().Get(100024))
+        else if (strMsg == LanguageManager.GetInstance().Get(100024))
         {
 			UIController.instance.UpDataResousce();
 			Dictionary<string, object> data = DictionaryUnity.GetSafeDictionaryValue(msg, "result");

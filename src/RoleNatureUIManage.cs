@@ -276,9 +276,9 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
             
             AudioController.instance.PlayUpgrade();
             // 升级特效
-            GameObject gotemp = (GameObject)GameObject.Instantiate(m_go_Up, gameObject.transform.position, Quaternion.identity);
+            GameObject upgradeEffect = (GameObject)GameObject.Instantiate(m_go_Up, gameObject.transform.position, Quaternion.identity);
             // The upgrade effect is destroyed after 1 second.
-            Destroy(gotemp, 1);
+            Destroy(upgradeEffect, 1);
             
             UIController.instance.UpDataResousce();
 
@@ -531,9 +531,9 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
     /// </summary>
     private void OnFinishNowNewGuideHandler(Dictionary<string, object> msg)
     {
-        string drt = DictionaryUnity.GetSafeStringValue(msg, "msg");
+        string strMsg = DictionaryUnity.GetSafeStringValue(msg, "msg");
 
-        if (drt == LanguageManager.GetInstance().Get (100024))
+        if (strMsg == LanguageManager.GetInstance().Get (100024))
         {
             Debug.Log("role_NowNewGuideKey = " + PlayerPrefs.GetInt("NowNewGuideKey")  );
             PlayerPrefs.SetInt("NowNewGuideKey", PlayerPrefs.GetInt("NowNewGuideKey") + 1);

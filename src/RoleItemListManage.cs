@@ -742,11 +742,11 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 				}
 					isListMove = false;
 			} else {
-				foreach (RoleItemInfo info1 in list_RoleItem) {
-					if (info1.type == info.iType) {
-						TweenPosition.Begin (info1.gameObject, 0.3f, Vector3.zero);
+				foreach (RoleItemInfo item in list_RoleItem) {
+					if (item.type == info.iType) {
+						TweenPosition.Begin (item.gameObject, 0.3f, Vector3.zero);
 					} else {
-						TweenPosition.Begin (info1.gameObject, 0.3f, new Vector3 (1000, 500, 0));
+						TweenPosition.Begin (item.gameObject, 0.3f, new Vector3 (1000, 500, 0));
 					}
 				}
 			}

@@ -312,21 +312,21 @@ public class LuckyDrawManage : LGSocketMonoBehaviour
 		}
 	}
 	
-	private Vector2 vect2 = new Vector2(0,0);
+	private Vector2 dragDelta = new Vector2(0,0);
 	
 	private void PressMoveFun(GameObject go, bool isPressed){
 		if(isPressed){
 			// A new touch starts with no drag, so a plain tap pages nothing.
-			vect2 = Vector2.zero;
+			dragDelta = Vector2.zero;
 		}else{
 			// Swipe left (negative last drag delta) goes to the next page, bounded by the last
 			// puzzle; swipe right goes back, bounded by page 0.
-			if(vect2.x<0 && Mathf.Abs(vect2.x)>=1 &&  count < m_list_puzzles.Count-1){
+			if(dragDelta.x<0 && Mathf.Abs(dragDelta.x)>=1 &&  count < m_list_puzzles.Count-1){
 				MovePuzzleList(++count);
 			}else{
 				
 			}
-			if(vect2.x>0 && Mathf.Abs(vect2.x)>1 && count>0){
+			if(dragDelta.x>0 && Mathf.Abs(dragDelta.x)>1 && count>0){
 				MovePuzzleList(--count);
 			}else{
 				
@@ -339,7 +339,7 @@ public class LuckyDrawManage : LGSocketMonoBehaviour
 	/// not the total drag.
 	/// </summary>
 	private void DragFun(GameObject go, Vector2 delta){
-		vect2 = delta;
+		dragDelta = delta;
 	}
 	
 	private void MovePuzzleList(int num){//移动选中指定的拼图拼图

@@ -734,12 +734,11 @@ public class CarUIManage : LGSocketMonoBehaviour
                     }
                     else
                     {
-                        CarItemInfo info_temp = m_list_cars[count].GetComponent<CarItemInfo>();
-                        info_temp.Init(item);
+                        CarItemInfo info = m_list_cars[count].GetComponent<CarItemInfo>();
+                        info.Init(item);
                     }
-                    // Inside the loop info_temp is the field, not the loop locals of the same
-                    // name; when a mount was acted on before the refresh, this keeps the scroll
-                    // index on that mount's type.
+                    // info_temp is the field, the mount last acted on; when a mount was acted on
+                    // before the refresh, this keeps the scroll index on that mount's type.
                     if (info_temp != null)
                     {
                         if (info_temp.iType == item.iType)
@@ -768,21 +767,21 @@ public class CarUIManage : LGSocketMonoBehaviour
             }
             foreach (GameObject item in m_list_cars)
             {
-                CarItemInfo info_temp = item.GetComponent<CarItemInfo>();
+                CarItemInfo info = item.GetComponent<CarItemInfo>();
                 if (CommonData.now_car != null)
                 {
-                    if (info_temp.iType == CommonData.now_car.iType)//是否是现在使用的坐骑
+                    if (info.iType == CommonData.now_car.iType)//是否是现在使用的坐骑
                     {
-                        info_temp.isChange = true;
+                        info.isChange = true;
                     }
                     else
                     {
-                        info_temp.isChange = false;
+                        info.isChange = false;
                     }
                 }
                 else
                 {
-                    info_temp.isChange = false;
+                    info.isChange = false;
                 }
                 
             }

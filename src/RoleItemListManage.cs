@@ -364,9 +364,9 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 						// The waiting view stays open until OnGetFashionListHandler gets a
 						// successful reply, which then closes it.
 						LoadWaitingView.Show (false);
-						Dictionary<string,object> socket = new Dictionary<string, object>();
-						socket ["type"] = CommonData.m_CurrentSelectCharacter.iType;
-						SendMessage ("entity.clothesHandler.getInfo", socket, OnGetFashionListHandler);
+						Dictionary<string,object> send = new Dictionary<string, object>();
+						send ["type"] = CommonData.m_CurrentSelectCharacter.iType;
+						SendMessage ("entity.clothesHandler.getInfo", send, OnGetFashionListHandler);
 				} else {
 						CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(200008),CommonPromptBtnType.ok);
 				}
@@ -402,9 +402,9 @@ public class RoleItemListManage : LGSocketMonoBehaviour
 			// A reply other than the success text resends the same request once with the same
 			// handler; a second failure closes the waiting view opened in ShowFashionFun and shows
 			// the server's text.
-			Dictionary<string,object> socket = new Dictionary<string, object>();
-			socket ["type"] = CommonData.m_CurrentSelectCharacter.iType;
-			SendMessage ("entity.clothesHandler.getInfo", socket, OnGetFashionListHandler);
+			Dictionary<string,object> send = new Dictionary<string, object>();
+			send ["type"] = CommonData.m_CurrentSelectCharacter.iType;
+			SendMessage ("entity.clothesHandler.getInfo", send, OnGetFashionListHandler);
 		} else {
 			m_fashionResend = 0;
 			LoadWaitingView.Close ();

@@ -61,7 +61,7 @@ public class CarUIManage : LGSocketMonoBehaviour
 
     private GameObject m_go_CarList;
     private GameObject CarItemPrant;
-    private int iDum;
+    private int iCellWidth;
     #endregion
     #endregion
 
@@ -162,7 +162,7 @@ public class CarUIManage : LGSocketMonoBehaviour
 
         Bind(ref m_go_CarList, "LG_Go_CarList");
         // A scroll step is one grid cell, so this width must match the UIGrid layout.
-        iDum = (int)m_go_CarList.GetComponent<UIGrid>().cellWidth;
+        iCellWidth = (int)m_go_CarList.GetComponent<UIGrid>().cellWidth;
         CarItemPrant = Resources.Load("Prefabs/UI/CarItem/LG_Go_CarItem") as GameObject;
         #endregion
     }
@@ -178,7 +178,7 @@ public class CarUIManage : LGSocketMonoBehaviour
         count++;
 		// Scrolls the grid one cell to the right; the target x is minus the index times the cell
 		// width, so index 3 with a cell width of 200 tweens to -600.
-		TweenPosition.Begin(m_go_CarList,0.2f,new Vector3(-1 * count * iDum, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z));
+		TweenPosition.Begin(m_go_CarList,0.2f,new Vector3(-1 * count * iCellWidth, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z));
         // The right arrow hides on the last entry, which keeps count from passing the end of
         // m_list_cars.
         if (count >= (m_list_cars.Count-1))
@@ -202,7 +202,7 @@ public class CarUIManage : LGSocketMonoBehaviour
     public void LeftMoveFun(GameObject go)
     {
         count--;
-		TweenPosition.Begin(m_go_CarList,0.2f,new Vector3(-1 * count * iDum, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z));
+		TweenPosition.Begin(m_go_CarList,0.2f,new Vector3(-1 * count * iCellWidth, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z));
         // The left arrow hides at index 0, which keeps count from going negative.
         if (count <= 0)
         {
@@ -832,7 +832,7 @@ public class CarUIManage : LGSocketMonoBehaviour
             }
             // The grid moves left one cell per index, so index 2 with a cell width of 300 puts the
             // list at x = -600.
-            m_go_CarList.transform.localPosition = new Vector3(-1 * iDum * count, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
+            m_go_CarList.transform.localPosition = new Vector3(-1 * iCellWidth * count, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
         }
         else if (CommonData.m_CarList.listCarItems.Count > 0)
         {
@@ -845,7 +845,7 @@ public class CarUIManage : LGSocketMonoBehaviour
             }else
             {
                 Debug.Log("@@@@info_temp = " + info_temp.isLock);
-                m_go_CarList.transform.localPosition = new Vector3(-1 * iDum * count, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
+                m_go_CarList.transform.localPosition = new Vector3(-1 * iCellWidth * count, m_go_CarList.transform.localPosition.y, m_go_CarList.transform.localPosition.z);
                 SetCarNature(info_temp.myData);
             }
         }

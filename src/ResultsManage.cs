@@ -437,7 +437,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		if(GameManager.instance.m_taskList.Count>0)
 		{
 			int aCount=0;
-			foreach(LGTaskItemInfoData a in CommonData.m_TaskList.listTaskItems)
+			foreach(LGTaskItemInfoData taskItem in CommonData.m_TaskList.listTaskItems)
 			{
 				if(aCount>m_list_Task.Count-1)
 				{
@@ -445,12 +445,12 @@ public class ResultsManage : LGSocketMonoBehaviour
 					m_list_Task.Add(aColone);
 					
 					StopTaskItemInfo aInfo=aColone.GetComponent<StopTaskItemInfo>();
-					aInfo.InitData(a);
+					aInfo.InitData(taskItem);
 				}
 				else
 				{
 					StopTaskItemInfo aInfo=m_list_Task[aCount].GetComponent<StopTaskItemInfo>();
-					aInfo.InitData(a);
+					aInfo.InitData(taskItem);
 				}
 				aCount++;
 			}
@@ -468,10 +468,10 @@ public class ResultsManage : LGSocketMonoBehaviour
 			LoadWaitingView.Close();
 				
 			//抽奖任务
-			Dictionary<string,object> data1=new Dictionary<string, object >();
-			data1.Add("uid",PlayerPrefs.GetInt("playerId"));
+			Dictionary<string,object> lotteryData=new Dictionary<string, object >();
+			lotteryData.Add("uid",PlayerPrefs.GetInt("playerId"));
 			
-			SendMessage("user.userHandler.getLotteryInfo", data1, OnLuckyTaskListHandler);
+			SendMessage("user.userHandler.getLotteryInfo", lotteryData, OnLuckyTaskListHandler);
 			
 			PlayerPrefs.SetInt("PlayGameCount",PlayerPrefs.GetInt("PlayGameCount")+1);
 			
@@ -504,8 +504,8 @@ public class ResultsManage : LGSocketMonoBehaviour
 			myData=null;
 			
 			Dictionary<string,object> data=DictionaryUnity.GetSafeDictionaryValue(msg,"result");
-			LGResultsData a=new LGResultsData(data);
-			myData=a;
+			LGResultsData resultsData=new LGResultsData(data);
+			myData=resultsData;
 			
 			
 			
@@ -514,7 +514,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 			iScorePlayMaxNum=(int)GameManager.instance.TotalScore;
 			Debug.Log("iScorePlayMaxNum = "+iScorePlayMaxNum);
 			iCoinPlayMaxNum=(int)GameManager.instance.coin;
-			iExpPlayMaxNum=a.iExp_now;
+			iExpPlayMaxNum=resultsData.iExp_now;
 			
 			iScore=0;
 			iCoinNum=0;
@@ -524,20 +524,20 @@ public class ResultsManage : LGSocketMonoBehaviour
 			
 			
 			iExpLevels=0;
-			for(int e=(int)iExp+a.iExp,lv=CommonData.m_PlayerInfo.iLv,max;e>=(max=int.Parse(LanguageManager.GetInstance().Get(key+lv)));e-=max,lv++)
+			for(int e=(int)iExp+resultsData.iExp,lv=CommonData.m_PlayerInfo.iLv,max;e>=(max=int.Parse(LanguageManager.GetInstance().Get(key+lv)));e-=max,lv++)
 				iExpLevels++;
 			// The stored experience is replaced with the server's value before the bar is drawn,
 			// while iExp still holds the old value so the count-up starts from there.
-			CommonData.m_PlayerInfo.iExp=a.iExp_now;
+			CommonData.m_PlayerInfo.iExp=resultsData.iExp_now;
 			m_lab_Lv.text=CommonData.m_PlayerInfo.iLv.ToString();
 			int expMax=int.Parse(LanguageManager.GetInstance().Get(key+CommonData.m_PlayerInfo.iLv));
-			m_spr_ExpSprite.fillAmount=(float)a.iExp_now/(float)expMax;
+			m_spr_ExpSprite.fillAmount=(float)resultsData.iExp_now/(float)expMax;
 			m_lab_ExpNum.text=(int)(m_spr_ExpSprite.fillAmount*100.0f)+"%";
 
 			iMaxScore=0;
 
 			
-			CommonData.m_PlayerInfo.iSilver+=a.iSilver;
+			CommonData.m_PlayerInfo.iSilver+=resultsData.iSilver;
 			
 			if(GameManager.instance.TotalScore>CommonData.m_PlayerInfo.iScore)
 			{
@@ -575,23 +575,23 @@ public class ResultsManage : LGSocketMonoBehaviour
 	{
 		Dictionary<string, object> resultMap=DictionaryUnity.GetSafeDictionaryValue(msg,"result");
 			
-		List<object> convertSeconds=DictionaryUnity.GetSafeListValue(resultMap,"list");
+		List<object> taskList=DictionaryUnity.GetSafeListValue(resultMap,"list");
 			
 		CommonData.m_LuckyTaskList.Clear();
 		int index=0;
-		if(convertSeconds!=null)
+		if(taskList!=null)
 		{
-			foreach(object o in convertSeconds)
+			foreach(object o in taskList)
 			{
-				Dictionary<string, object> convert=o as Dictionary<string, object>;
-				LGLuckyTaskListData aItem=new LGLuckyTaskListData(convert);
+				Dictionary<string, object> taskData=o as Dictionary<string, object>;
+				LGLuckyTaskListData aItem=new LGLuckyTaskListData(taskData);
 				if(index>CommonData.m_LuckyTaskList.Count-1)
 				{
 					CommonData.m_LuckyTaskList.Add(aItem);
 				}
 				else
 				{
-					CommonData.m_LuckyTaskList[index]= new LGLuckyTaskListData(convert);
+					CommonData.m_LuckyTaskList[index]= new LGLuckyTaskListData(taskData);
 				}
 				index++;
 			}
@@ -599,24 +599,24 @@ public class ResultsManage : LGSocketMonoBehaviour
 		// Finished type 8 tasks are reported first. Closing their prompt calls
 		// ShowLuckyTaskFinish, which checks type 25 tasks 0.1 s later. If none finished, the type
 		// 25 check runs at once.
-		int tempInt=0;
+		int finishedCount=0;
 		foreach(LGLuckyTaskListData aLuckyTask in CommonData.m_LuckyTaskList)
 			{
 				if(aLuckyTask.iType==8)
 				{
 					if(aLuckyTask.iNow>=aLuckyTask.iAim)
 					{
-						tempInt++;
+						finishedCount++;
 						CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(200051),CommonPromptBtnType.ok,ShowLuckyTaskFinish);
 						
-						Dictionary<string,object> data1=new Dictionary<string, object >();
-						data1.Add("uid",PlayerPrefs.GetInt("playerId"));
-						data1.Add("task_id",aLuckyTask.iId);
-						SendMessage("user.userHandler.finishLotteryTask", data1, OnFinishLuckyTaskHandler);
+						Dictionary<string,object> lotteryData=new Dictionary<string, object >();
+						lotteryData.Add("uid",PlayerPrefs.GetInt("playerId"));
+						lotteryData.Add("task_id",aLuckyTask.iId);
+						SendMessage("user.userHandler.finishLotteryTask", lotteryData, OnFinishLuckyTaskHandler);
 					}
 				}
 			}
-			if(tempInt==0)
+			if(finishedCount==0)
 				LuckyTaskFinish();
 	}
 	
@@ -639,10 +639,10 @@ public class ResultsManage : LGSocketMonoBehaviour
 				{
 					CommonPromptUIManage.Show(LanguageManager.GetInstance().Get(200052),CommonPromptBtnType.ok,null);
 					
-					Dictionary<string,object> data1=new Dictionary<string, object >();
-					data1.Add("uid",PlayerPrefs.GetInt("playerId"));
-					data1.Add("task_id",aLuckyTask.iId);
-					SendMessage("user.userHandler.finishLotteryTask", data1, OnFinishLuckyTaskHandler);
+					Dictionary<string,object> lotteryData=new Dictionary<string, object >();
+					lotteryData.Add("uid",PlayerPrefs.GetInt("playerId"));
+					lotteryData.Add("task_id",aLuckyTask.iId);
+					SendMessage("user.userHandler.finishLotteryTask", lotteryData, OnFinishLuckyTaskHandler);
 				}
 			}
 		}

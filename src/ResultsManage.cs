@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.IO;
 using System.Collections.Generic;
+using LG;
 
 public class ResultsManage : LGSocketMonoBehaviour
 {
@@ -183,7 +184,7 @@ public class ResultsManage : LGSocketMonoBehaviour
 		PlayGameUIManage.instance.CloseResultsUIFun();
 		// The back button sets UI key 1 only after closing the results, unlike the upgrade path,
 		// which sets its key before closing.
-		CommonData.m_UIKey=1;
+		CommonData.m_UIKey=(int)LoadingSceneState.MainScene;
 		
 		CameraFollowScript.instance.SwitchCameraToNear(60.0f);
 		AudioController.instance.PlayMenuBackgroundMusic();

@@ -369,7 +369,6 @@ public class ItemSingleScript:LGBaseMonoBehaviour
                 {
 					if(GameManager.instance.MoneyBoxTime <=0)
                     {
-                        string charStr = string.Empty;
                         // The upper bound of the int Random.Range is exclusive, so the chance is 1
                         // in MoneyBoxProbability. For example, 20 gives 5%. A value of 0 or 1
                         // always yields 0, so a chest always spawns.
@@ -396,7 +395,6 @@ public class ItemSingleScript:LGBaseMonoBehaviour
                 {
 					if(GameManager.instance.MoneyBoxTime <=0)
                     { 
-                        string charStr = string.Empty;
                         int iNumber = UnityEngine.Random.Range(0,BeerProbability);
                         
 						if(iNumber == 0)
@@ -1006,7 +1004,7 @@ public class ItemSingleScript:LGBaseMonoBehaviour
 		float y =UnityEngine.Random.Range (0,360);
 		float z =UnityEngine.Random.Range (0, 360);
 		Quaternion toRotation1 = Quaternion.Euler(x,y,z); 
-		TweenRotation t = TweenRotation.Begin(gameObject,2,toRotation1);
+		TweenRotation.Begin(gameObject,2,toRotation1);
 	}
 	 void FlyEnd(){
 		Rigidbody rd= GetComponent<Rigidbody>();	

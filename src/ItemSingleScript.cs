@@ -1003,8 +1003,8 @@ public class ItemSingleScript:LGBaseMonoBehaviour
 		float x =UnityEngine.Random.Range (0,360);
 		float y =UnityEngine.Random.Range (0,360);
 		float z =UnityEngine.Random.Range (0, 360);
-		Quaternion toRotation1 = Quaternion.Euler(x,y,z); 
-		TweenRotation.Begin(gameObject,2,toRotation1);
+		Quaternion toRotation = Quaternion.Euler(x,y,z); 
+		TweenRotation.Begin(gameObject,2,toRotation);
 	}
 	 void FlyEnd(){
 		Rigidbody rd= GetComponent<Rigidbody>();	

@@ -13,7 +13,7 @@ public class HpManage : LGBaseMonoBehaviour
     private UISprite m_spr_LossHpBar = null;
 
     private GameObject m_go_HpBarNum = null;
-    private UILabel m_spr_HpBarNum = null;
+    private UILabel m_lab_HpBarNum = null;
 
     private float HpMaxNum;                   //血量上限
 
@@ -44,7 +44,7 @@ public class HpManage : LGBaseMonoBehaviour
         }
 
         Bind(ref m_go_HpBarNum, "LG_Lbl_HpBarNum");
-        m_spr_HpBarNum = m_go_HpBarNum.GetComponent<UILabel>();
+        m_lab_HpBarNum = m_go_HpBarNum.GetComponent<UILabel>();
 
         // The counter advances only on a match, so "LG_Spr_Hp1", "LG_Spr_Hp2" and so on must
         // appear in m_list in ascending order; a name met before its predecessor is skipped.
@@ -92,7 +92,7 @@ public class HpManage : LGBaseMonoBehaviour
             hpNum = 1;
         }
         //显示的血量
-        m_spr_HpBarNum.text = ((int)hpNum).ToString() + "/" + HpMaxNum.ToString();
+        m_lab_HpBarNum.text = ((int)hpNum).ToString() + "/" + HpMaxNum.ToString();
     }
 
     public void SetLossHpBar(float hpNum)
@@ -122,7 +122,7 @@ public class HpManage : LGBaseMonoBehaviour
         }
 
         //显示的血量
-        m_spr_HpBarNum.text = ((int)hpNum).ToString() + "/" + HpMaxNum.ToString();
+        m_lab_HpBarNum.text = ((int)hpNum).ToString() + "/" + HpMaxNum.ToString();
     }
 
     /// <summary>

@@ -129,19 +129,19 @@ public class AudioController : LGBaseMonoBehaviour
 		{
 			if (m_instance == null)
 			{
-				GameObject gameObject = GameObject.Find("_Helper");
-				if (gameObject == null)
+				GameObject helper = GameObject.Find("_Helper");
+				if (helper == null)
 				{
-					gameObject = new GameObject();
-					gameObject.name = "_Helper";
-					m_instance = gameObject.AddComponent<AudioController>();
+					helper = new GameObject();
+					helper.name = "_Helper";
+					m_instance = helper.AddComponent<AudioController>();
 				}
 				else
 				{
-					m_instance = gameObject.GetComponent<AudioController>();
+					m_instance = helper.GetComponent<AudioController>();
 					if (m_instance == null)
 					{
-						m_instance = gameObject.AddComponent<AudioController>();
+						m_instance = helper.AddComponent<AudioController>();
 					}
 				}
 			}

@@ -133,9 +133,9 @@ public class PlayResourcesManage : LGSocketMonoBehaviour
 		
 		// The experience needed for this level is text looked up by the id key plus level. For
 		// example, level 5 reads id 101006. int.Parse throws if that text is not a number.
-		int exp = int.Parse(LanguageManager.GetInstance().Get(key + CommonData.m_PlayerInfo.iLv));
+		int expMax = int.Parse(LanguageManager.GetInstance().Get(key + CommonData.m_PlayerInfo.iLv));
 		// Fill is the fraction of the requirement earned. For example, 250 / 1000 gives 0.25.
-		m_spr_ExpBar.fillAmount = (float)CommonData.m_PlayerInfo.iExp/(float)exp;
+		m_spr_ExpBar.fillAmount = (float)CommonData.m_PlayerInfo.iExp/(float)expMax;
 		// The cast truncates rather than rounds, so 0.257 shows "25%".
 		m_lab_ExpNum.text = ((int)(m_spr_ExpBar.fillAmount*100)).ToString() + "%";
 

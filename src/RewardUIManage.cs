@@ -179,8 +179,8 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		// The sprite name is the reward item id. 201 and 301 fly to their own resource counters,
 		// and every other id flies to a shared spot.
-		m_spr_ItemIconAnimation.spriteName = desGameObject.iId.ToString();
-		switch(desGameObject.iId)
+		m_spr_ItemIconAnimation.spriteName = claimedItem.iId.ToString();
+		switch(claimedItem.iId)
 		{
 			case 201:
 				PlayItemAnimation(m_go_ItemIconAnimation,moneyPosition);
@@ -378,7 +378,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				if(taskItemCount > m_list_TaskList.Count - 1)
 				{
 					//要实例化的个数 = 实际数量 - 已经实例化的数量
-					GameObject itemg = NGUITools.AddChild(m_go_TaskItemList, m_go_TaskItemPrant) as GameObject;
+					GameObject itemg = NGUITools.AddChild(m_go_TaskItemList, m_go_TaskItemPrant);
 					m_list_TaskList.Add(itemg);
 					
 					RewardItemInfo rewardItem = itemg.GetComponent<RewardItemInfo>();
@@ -487,7 +487,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				if(achieveItemCount > m_list_AchieveList.Count - 1)
 				{
 					//要实例化的个数 = 实际数量 - 已经实例化的数量
-					GameObject itemg = NGUITools.AddChild(m_go_AchieveItemList, m_go_AchieveItemPrant) as GameObject;
+					GameObject itemg = NGUITools.AddChild(m_go_AchieveItemList, m_go_AchieveItemPrant);
 					m_list_AchieveList.Add(itemg);
 					
 					RewardItemInfo rewardItem = itemg.GetComponent<RewardItemInfo>();
@@ -564,7 +564,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	{
 		Debug.Log("finish!");
 
-		desGameObject = info;
+		claimedItem = info;
 		
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		
@@ -598,7 +598,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 	/// for an achievement. A second claim sent before the reply arrives overwrites both.
 	/// </summary>
 	private int menu = 0;
-	private RewardItemInfo desGameObject;
+	private RewardItemInfo claimedItem;
 	private void OnGetTaskRewardHandler(Dictionary<string, object> msg)
 	{
 		if(DictionaryUnity.GetSafeStringValue(msg, "msg") == LanguageManager.GetInstance().Get(100024))
@@ -613,7 +613,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 				// would throw.
 				foreach(GameObject itemgo in m_list_TaskList)
 				{
-					if(itemgo.GetComponent<RewardItemInfo>().itemData.iId == desGameObject.itemData.iId)
+					if(itemgo.GetComponent<RewardItemInfo>().itemData.iId == claimedItem.itemData.iId)
 					{
 						m_list_TaskList.Remove(itemgo);
 						Destroy(itemgo);
@@ -633,7 +633,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 			{
 				foreach(GameObject itemgo in m_list_AchieveList)
 				{
-					if(itemgo.GetComponent<RewardItemInfo>().achieveItemData.iId == desGameObject.achieveItemData.iId)
+					if(itemgo.GetComponent<RewardItemInfo>().achieveItemData.iId == claimedItem.achieveItemData.iId)
 					{
 						m_list_AchieveList.Remove(itemgo);
 						Destroy(itemgo);
@@ -648,7 +648,7 @@ public class RewardUIManage : LGSocketMonoBehaviour
 			}
 			if(m_go_GetRewardTX!=null)
 			{
-				GameObject txtem = NGUITools.AddChild(gameObject, m_go_GetRewardTX) as GameObject;
+				GameObject txtem = NGUITools.AddChild(gameObject, m_go_GetRewardTX);
 				Destroy(txtem, 1.5f);
 			}
 			// Each successful claim lowers the shared total by one. The badge arithmetic in the

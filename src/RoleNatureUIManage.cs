@@ -276,9 +276,9 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
             
             AudioController.instance.PlayUpgrade();
             // 升级特效
-            GameObject gotemp = (GameObject)GameObject.Instantiate(m_go_Up, gameObject.transform.position, Quaternion.identity);
+            GameObject upgradeEffect = (GameObject)GameObject.Instantiate(m_go_Up, gameObject.transform.position, Quaternion.identity);
             // The upgrade effect is destroyed after 1 second.
-            Destroy(gotemp, 1);
+            Destroy(upgradeEffect, 1);
             
             UIController.instance.UpDataResousce();
 
@@ -468,7 +468,7 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
 
             // Config entries are indexed by iType - 1, so types are 1-based. Type 3 reads
             // listConfigs[2].
-            m_go_Hp.GetComponent<HpManage>().SetShowHpBar((int)mydata.iHp, (int)CommonData.m_roleUpInfoDataList.listConfigs[CommonData.m_CurrentSelectCharacter.iType - 1].listRole_infos[0].Hp_Max);			
+            m_go_Hp.GetComponent<HpManage>().SetShowHpBar(mydata.iHp, (int)CommonData.m_roleUpInfoDataList.listConfigs[CommonData.m_CurrentSelectCharacter.iType - 1].listRole_infos[0].Hp_Max);			
 			m_lab_UpGradeNeed.text = mydata.iCost.ToString();
             m_lab_RoleInfo.text = CommonData.m_CurrentSelectCharacter.strSkill_desp;
 
@@ -531,9 +531,9 @@ public class RoleNatureUIManage : LGSocketMonoBehaviour
     /// </summary>
     private void OnFinishNowNewGuideHandler(Dictionary<string, object> msg)
     {
-        string drt = DictionaryUnity.GetSafeStringValue(msg, "msg");
+        string strMsg = DictionaryUnity.GetSafeStringValue(msg, "msg");
 
-        if (drt == LanguageManager.GetInstance().Get (100024))
+        if (strMsg == LanguageManager.GetInstance().Get (100024))
         {
             Debug.Log("role_NowNewGuideKey = " + PlayerPrefs.GetInt("NowNewGuideKey")  );
             PlayerPrefs.SetInt("NowNewGuideKey", PlayerPrefs.GetInt("NowNewGuideKey") + 1);
